@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so attaching this component has no effect.
+/// </summary>
+public class AdColonyFix : MonoBehaviour {
+	void Start () {
+	}
+	void Update () {
+	}
+}

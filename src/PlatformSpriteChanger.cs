@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PlatformSpriteChanger : MonoBehaviour {
+
+    void Start()
+    {
+    }
+}
