@@ -1,0 +1,88 @@
+// Stand-in for the Unity engine: built-in components (Camera, Renderer, Collider/BoxCollider, AudioSource) and AudioClip.
+// No rendering, physics or sound output.
+namespace UnityEngine
+{
+    /// <summary>Orthographic camera. Screen pixels map to world units by 2*orthographicSize/Screen.height,
+    /// centred on the camera's position; z passes through.</summary>
+    public class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 5f;
+        public float fieldOfView = 60f;
+        public float depth;
+        public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
+
+        /// <summary>The first live scene camera whose object is tagged "MainCamera".</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (var g in Engine.Objects)
+                    if (g.tag == "MainCamera") { var c = g.GetComponent<Camera>(); if (c != null) return c; }
+                return null;
+            }
+        }
+        float Unit => 2f * orthographicSize / Screen.height;
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            var c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * Unit, c.y + (p.y - Screen.height / 2f) * Unit, p.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            var c = transform.position;
+            return new Vector3((p.x - c.x) / Unit + Screen.width / 2f, (p.y - c.y) / Unit + Screen.height / 2f, p.z - c.z);
+        }
+        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+        public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
+        public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
+    }
+
+    /// <summary>bounds: centre = transform.position, size = transform.localScale.</summary>
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public int sortingOrder;
+        public Bounds bounds => new Bounds(transform.position, transform.localScale);
+    }
+    public class MeshRenderer : Renderer { }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+    }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+    }
+
+    public class AudioClip : Object
+    {
+        public float length { get; }
+        public AudioClip(string name, float length) { this.name = name; this.length = length; }
+        public AudioClip() : this("", 0f) { }
+    }
+
+    /// <summary>isPlaying is true after Play() until clip.length seconds have passed (always while loop), or Stop().</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop, mute;
+        public bool playOnAwake = true;
+        bool playing, paused;
+        double startedAt;
+        public bool isPlaying => playing && !paused && clip != null && (loop || Engine.time - startedAt < clip.length);
+        public float time => playing && clip != null ? (float)(Engine.time - startedAt) : 0f;
+        public void Play() { if (clip == null) return; playing = true; paused = false; startedAt = Engine.time; }
+        public void Play(ulong delay) => Play();
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+        public void Stop() { playing = false; paused = false; }
+        public void Pause() { paused = true; }
+        public void UnPause() { paused = false; }
+        void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
+    }
+}
