@@ -935,7 +935,7 @@ public class GUIController : Listener
 		}
 	}
 	
-	public void ShowBackButton(byte id)
+	public void ShowBackButton(byte id = 0)
 	{
 		if(id == 0)
 		{
@@ -965,7 +965,7 @@ public class GUIController : Listener
 		}
 	}
 	
-	public void HideBackButton(byte id)
+	public void HideBackButton(byte id = 0)
 	{
 		if(id == 0)
 		{

@@ -26,6 +26,21 @@ public class GameStatistic : MonoBehaviour
 	#region PUBLIC METHODS
     public void Set(int _levelNumber, int _mushrooms, float _time, int _score, int _freeHeroes, int _countTwins)
     {
+        if(xmlDocument == null) LoadData();
+
+        // One element per level under the root; a new result replaces the old one.
+        XmlNode rootNode = xmlDocument.DocumentElement;
+        XmlNode oldNode = rootNode.SelectSingleNode("Level" + _levelNumber);
+        if(oldNode != null) rootNode.RemoveChild(oldNode);
+
+        xmlDocument.AttacheNodeWithAttribute(ref rootNode, "Level" + _levelNumber, "mushrooms", _mushrooms);
+        XmlNode node = rootNode.LastChild;
+        xmlDocument.AttacheAttribube(ref node, "time", _time.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        xmlDocument.AttacheAttribube(ref node, "score", _score);
+        xmlDocument.AttacheAttribube(ref node, "freeHeroes", _freeHeroes);
+        xmlDocument.AttacheAttribube(ref node, "countTwins", _countTwins);
+
+        PlayerPrefs.SetString("GameStatistic", xmlDocument.OuterXml);
     }
 	#endregion
 
@@ -51,6 +66,11 @@ public class GameStatistic : MonoBehaviour
 
 	private void CreateNewXmlDocument()
 	{
+		xmlDocument = new XmlDocument();
+		xmlDocument.AppendChild(xmlDocument.CreateXmlDeclaration("1.0", "UTF-8", null));
+		xmlDocument.AppendChild(xmlDocument.CreateElement("GameStatistic"));
+
+		PlayerPrefs.SetString("GameStatistic", xmlDocument.OuterXml);
 	}
 	#endregion
 

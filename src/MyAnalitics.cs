@@ -17,6 +17,7 @@ public class MyAnalitics : MonoBehaviour {
 
     public void Send(string eventCategory, string eventAction, string eventLabel, long value)
     {
+        google.LogEvent(eventCategory, eventAction, eventLabel, value);
     }
 
 

@@ -45,7 +45,7 @@ public class Pixel : MonoBehaviour
     /// <summary>
     /// This is a coroutine, so it does nothing unless started with StartCoroutine.
     /// </summary>
-    public IEnumerator ColorWithDelay(string color, float delay)
+    public IEnumerator ColorWithDelay(string color, float delay = 0)
     {
         yield return new WaitForSeconds(delay);
         SetColor(color);

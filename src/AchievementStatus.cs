@@ -1,0 +1,6 @@
+public enum AchievementStatus
+{
+	Close,
+	Open,
+	Await
+}

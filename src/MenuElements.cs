@@ -1,0 +1,6 @@
+public enum MenuElements
+{
+	logo,
+	main,
+	credits
+}

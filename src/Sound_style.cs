@@ -1,0 +1,5 @@
+public enum Sound_style
+{
+	normal_parent,
+	protected_parent
+}
