@@ -1,0 +1,17 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTest : GameTest
+{
+	[Fact]
+	public void FirstStartCreatesTheSaveAndShowsTheMainMenu()
+	{
+		Start();
+		Assert.Equal("750", DataBase.instance.Get("Gold"));
+		Assert.Equal("100", DataBase.instance.Get("Level1"));
+		Assert.Equal("750", Scene.Text("gold"));
+		Assert.Equal("0/20", Scene.Text("bonus_stars"));
+		Assert.Equal("exit", GUIController.instance.method);
+		Assert.True(Logged("Не скачалось"));
+	}
+}
