@@ -508,6 +508,7 @@ public static class Scene
 		var intro = Obj("Intro").AddComponent<Intro>();
 		var introObj = intro.gameObject;
 		var introLabel = Label("introLabel", introObj, 0, 2.5f);
+		introLabel.color = new Color(1, 1, 1, 0); // hidden until Intro1 fades it in
 		introLabel.gameObject.AddComponent<BoxCollider>().enabled = false;
 		var labelItem = introLabel.gameObject.AddComponent<tk2dUIItem>();
 		labelItem.sendMessageTarget = introObj;

@@ -61,7 +61,7 @@ public class EditorClick : MonoBehaviour
             {
                 pixel.info.active = true;
                 pixel.info.start = false;
-                Destroy(this.gameObject.GetComponent<StartPixel>());
+                this.gameObject.GetComponent<StartPixel>().Stop();
 
                 // Every fifth level keeps the pixel's start_color. Other levels get one of the six
                 // random playable colours.

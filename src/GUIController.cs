@@ -1390,6 +1390,7 @@ public class GUIController : Listener
 		gui_elems[2].transform.localPosition = new Vector3(0, 2f, 1f);
 		
 		ShowBackButton(0);
+		method = "Pause";
 		
 		iTween.MoveTo(gui_elems[1], iTween.Hash("x", 0, "time", speed, "islocal", true));
 		iTween.MoveTo(gui_elems[2], iTween.Hash("x", 0, "y", 0, "time", speed, "islocal", true));
@@ -1623,6 +1624,7 @@ public class GUIController : Listener
 	public void OpenBonusWindow(string text, int nextlevel)
 	{
 		MyAnalitics.instance.SendScreen("NeedTasksForBonusLevel");
+		next_from_bonus = nextlevel;
 		
 		string save = DataBase.instance.Get("Level" + nextlevel);
 		
@@ -1677,11 +1679,12 @@ public class GUIController : Listener
 	}
 	
 	/// <summary>
-	/// Requests current_level + 2, the level after the next one.
+	/// Requests the level OpenBonusWindow was given, the level after the bonus level.
 	/// </summary>
+	int next_from_bonus;
 	void LoadAfterDelay()
 	{
-		GameController.instance.Request(GameController.instance.current_level + 2);
+		GameController.instance.Request(next_from_bonus);
 	}
 	
 	public void CloseBonusWindow()

@@ -84,6 +84,7 @@ public class LevelEditor : Listener
 		int count = choosed.Count;
 		for (int i = 0; i < count; i++) {
 			Destroy (choosed [i].GetComponent<tk2dSprite> ());
+			choosed [i].editor_checked = false;
 		}
 		choosed.Clear ();
 	}

@@ -1,0 +1,216 @@
+// Jobs 6, 13 and 21: losing a level and buying three more steps, pause / return / reload and the
+// back key, exit and reset. Played on level 2 (5x5 squares, start cell (0,0), 15 steps).
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayTest : GameTest
+{
+	int taps;
+
+	void PlayLevel2(string gold = null)
+	{
+		Start();
+		DataBase.instance.Set("Level2", "100");
+		if (gold != null) DataBase.instance.Set("Gold", gold);
+		Send("Main", "OpenLevels");
+		Tap("Level2", 2f);
+	}
+
+	/// <summary>Red and Blue in turn: they cannot fill a board that holds other colours.</summary>
+	void Lose(int steps = 15)
+	{
+		Assert.Matches("[^RB]", string.Concat(Scene.BoardRows().Skip(1)));
+		for (int k = 0; k < steps; k++) Tap(taps++ % 2 == 0 ? "Red" : "Blue", 0.1f);
+		Engine.Run(2.5f);
+	}
+
+	static Vector3 At(string name) => Scene.Find(name).transform.localPosition;
+
+	static void Escape(float seconds = 2.5f)
+	{
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Run(seconds);
+	}
+
+	static void FailureShown()
+	{
+		Assert.Equal("FailureMenu", GUIController.instance.method);
+		Assert.Equal(Vector3.zero, At("Failure"));
+		Assert.Equal(1f, Scene.Find("Failure").transform.localScale.x, 2);
+	}
+
+	[Fact]
+	public void RunningOutOfStepsShowsTheFailurePanelAndReplayStartsAgain()
+	{
+		PlayLevel2();
+		Lose();
+		Assert.True(Logged("Loosing"));
+		Assert.Equal("15 / 15", Scene.Text("steps"));
+		FailureShown();
+		var old = Scene.Pixels();
+
+		Tap("FailureReplay", 2.5f);
+		Assert.Equal("0 / 15", Scene.Text("steps"));
+		Assert.Equal(25, Scene.Pixels().Count);
+		Assert.Empty(Scene.Pixels().Intersect(old));
+		Assert.Equal(-10f, At("Failure").x, 2);
+		Assert.Equal("Pause", GUIController.instance.method);
+	}
+
+	[Theory]
+	[InlineData(false, "exit")]
+	[InlineData(true, "null")]
+	public void FailureMenuOrTheBackKeyOnTheFailurePanelReturnsToTheMainMenu(bool key, string armedAfter)
+	{
+		PlayLevel2();
+		Lose();
+		if (key) Escape(); else Tap("FailureMenu", 2.5f);
+		Assert.Empty(Scene.Pixels());
+		Assert.Equal(Vector3.zero, At("MainMenu"));
+		Assert.Equal(-10f, At("Failure").x, 2);
+		Assert.Equal(armedAfter, GUIController.instance.method);
+	}
+
+	[Fact]
+	public void ThreeMoreStepsCost500GoldAndTheBackKeyThenPauses()
+	{
+		PlayLevel2();
+		Lose();
+		Tap("DONATE_AddThreeSteps", 2.5f);
+		Assert.Equal("12 / 15", Scene.Text("steps"));
+		Assert.Equal("250", DataBase.instance.Get("Gold"));
+		Assert.Equal("250", Scene.Text("gold"));
+		Assert.Equal(0f, At("BoardPanel").x, 2);
+		Assert.Equal(-10f, At("Failure").x, 2);
+
+		Escape();
+		Assert.Equal(25, Scene.Pixels().Count);
+		Assert.Equal(-10f, At("BoardPanel").x, 2);
+		Tap("Return/arrow", 2.5f);
+		Lose(3);
+		FailureShown();
+	}
+
+	[Fact]
+	public void WithLessThan500GoldTheShopOpensAndCloseGameShopReturns()
+	{
+		PlayLevel2("499");
+		Lose();
+		Tap("DONATE_AddThreeSteps", 2.5f);
+		Assert.Equal("CloseGameShop", GUIController.instance.method);
+		Assert.Equal(Vector3.zero, At("Shop"));
+		Assert.Equal(10f, At("Failure").y, 2);
+		Assert.Equal("15 / 15", Scene.Text("steps"));
+		Assert.Equal("499", DataBase.instance.Get("Gold"));
+
+		Tap("CloseGameShop", 2.5f);
+		Assert.Equal(-15f, At("Shop").y, 2);
+		Assert.Equal(Vector3.zero, At("Failure"));
+	}
+
+	static HashSet<(int, int)> Flood(List<string> rows, HashSet<(int, int)> owned, char c)
+	{
+		var set = new HashSet<(int, int)>(owned);
+		var todo = new Stack<(int, int)>(owned);
+		while (todo.Count > 0)
+		{
+			var (i, j) = todo.Pop();
+			foreach (var (a, b) in new[] { (i - 1, j), (i + 1, j), (i, j - 1), (i, j + 1) })
+				if (a >= 0 && b >= 0 && a < 5 && b < 5 && rows[a][b] == c && set.Add((a, b))) todo.Push((a, b));
+		}
+		return set;
+	}
+
+	[Fact]
+	public void FillingTheBoardOnTheLastStepWinsRatherThanLoses()
+	{
+		PlayLevel2();
+		var rows = Scene.BoardRows();
+		var owned = new HashSet<(int, int)> { (0, 0) };
+		var moves = new List<char>();
+		while (owned.Count < 25)
+		{
+			char move = "YBVGOR".OrderByDescending(c => Flood(rows, owned, c).Count).First();
+			owned = Flood(rows, owned, move);
+			moves.Add(move);
+		}
+		// waste the spare steps first on colours not beside the start cell, then flood greedily
+		var spare = "YBVGOR".Where(c => c != rows[0][1] && c != rows[1][0]).Take(2).ToArray();
+		var taps = new List<char>();
+		Assert.InRange(moves.Count, 1, 15);
+		for (int k = moves.Count; k < 15; k++) taps.Add(spare[k % 2]);
+		taps.AddRange(moves);
+		var names = Scene.Initials.ToDictionary(p => p.Value, p => p.Key);
+		foreach (char c in taps) Tap(names[c], 0.1f);
+		Engine.Run(2.5f);
+
+		Assert.Equal("15 / 15", Scene.Text("steps"));
+		Assert.True(Logged("Victoty"));
+		Assert.False(Logged("Loosing"));
+		Assert.Equal("SuccessReplay", GUIController.instance.method);
+		Assert.Equal("201", DataBase.instance.Get("Level2"));
+	}
+
+	[Fact]
+	public void PauseByKeyOrButtonReturnAndReloadRebuildsTheBoard()
+	{
+		PlayLevel2();
+		Tap("Red", 0.5f);
+		Assert.Equal("Pause", GUIController.instance.method);
+		foreach (bool key in new[] { true, false })
+		{
+			if (key) Escape(); else Tap("Pause/arrow", 2.5f);
+			Assert.Equal(Vector3.zero, At("MainMenu"));
+			Assert.Equal(-10f, At("BoardPanel").x, 2);
+			Assert.Equal("exit", GUIController.instance.method);
+			Tap("Return/arrow", 2.5f);
+			Assert.Equal(10f, At("MainMenu").x, 2);
+			Assert.Equal(0f, At("BoardPanel").x, 2);
+			Assert.Equal("Pause", GUIController.instance.method);
+			Assert.Equal("1 / 15", Scene.Text("steps"));
+		}
+		var old = Scene.Pixels();
+		Tap("Reload/Button", 2f);
+		Assert.Equal("0 / 15", Scene.Text("steps"));
+		Assert.Equal(25, Scene.Pixels().Count);
+		Assert.Empty(Scene.Pixels().Intersect(old));
+		Assert.Equal(0f, At("BoardPanel").x, 2);
+		Assert.Equal("Pause", GUIController.instance.method);
+	}
+
+	[Theory]
+	[InlineData("OpenLevels", "LevelList", "CloseLevels")]
+	[InlineData("OpenFreeGame", "FreeGame", "CloseFreeGame")]
+	[InlineData("OpenFightGame", "Battle", "CloseFightGame")]
+	[InlineData("OpenSettings", "Settings", "CloseSettings")]
+	[InlineData("OpenShop", "Shop", "CloseShop")]
+	public void TheBackKeyRunsTheMethodThePanelSetAndClearsIt(string open, string panel, string armed)
+	{
+		Start();
+		Send("Main", open, seconds: 2.5f);
+		Assert.Equal(armed, GUIController.instance.method);
+		Assert.Equal(Vector3.zero, At(panel));
+		Escape();
+		Assert.Equal(-15f, At(panel).y, 2);
+		Assert.Equal(Vector3.zero, At("MainMenu"));
+		Assert.Equal("null", GUIController.instance.method);
+		Escape(0.1f);
+		Assert.False(Engine.QuitRequested);
+	}
+
+	[Theory]
+	[InlineData(null, "ExitGame", "750")]
+	[InlineData("OpenSettings", "Clear", "null")]
+	public void ExitGameEndsTheProgramAndClearAlsoEmptiesTheSave(string open, string button, string gold)
+	{
+		Start();
+		if (open != null) Send("Main", open);
+		Assert.False(Engine.QuitRequested);
+		Tap(button);
+		Assert.True(Engine.QuitRequested);
+		Assert.Equal(gold, DataBase.instance.Get("Gold"));
+		Assert.Equal(gold != "null", DataBase.instance.Has("Level1"));
+	}
+}
