@@ -1,6 +1,7 @@
 // Shared start of every test: a cleared engine, a fresh scene built by the start's own Scene code,
 // the remote settings server on loopback (an empty folder = offline; online: true serves stubs/remote).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -60,6 +61,61 @@ public abstract class GameTest : IDisposable
 	{
 		Engine.Tap(Scene.Find(name));
 		Engine.Run(seconds);
+	}
+
+	protected static readonly string[] ColourNames = { "Yellow", "Blue", "Violet", "Green", "Orange", "Red" };
+
+	/// <summary>The cells colour v would add to the player's region (the flood the game runs).</summary>
+	protected static int Gain(byte v, int player = 1)
+	{
+		GameController game = GameController.instance;
+		Level l = game.level;
+		var seen = new bool[l.size_i, l.size_j];
+		var stack = new Stack<(int, int)>();
+		for (int i = 0; i < l.size_i; i++)
+			for (int j = 0; j < l.size_j; j++)
+			{
+				Info c = l.matrix[i, j];
+				bool own = player == 1 ? c.checked_pixel || (game.start_first && c.start)
+					: c.checked_pixel_second || (game.start_second && c.second_player_start);
+				if (own) { seen[i, j] = true; stack.Push((i, j)); }
+			}
+		int count = 0;
+		while (stack.Count > 0)
+		{
+			var (i, j) = stack.Pop();
+			foreach (var (a, b) in Near(l.game_mode, i, j))
+			{
+				if (a < 0 || b < 0 || a >= l.size_i || b >= l.size_j || seen[a, b]) continue;
+				Info c = l.matrix[a, b];
+				if (!c.active || c.value != v || c.checked_pixel || c.checked_pixel_second) continue;
+				seen[a, b] = true;
+				count++;
+				stack.Push((a, b));
+			}
+		}
+		return count;
+	}
+
+	/// <summary>The neighbours of cell (i, j) in a board of that mode.</summary>
+	static IEnumerable<(int, int)> Near(Mode m, int i, int j)
+	{
+		var d = new List<(int, int)> { (0, -1), (0, 1) };
+		if (m != Mode.rhomb) d.AddRange(new[] { (-1, 0), (1, 0) });
+		if (m == Mode.circle) d.AddRange(new[] { (-1, -1), (-1, 1), (1, -1), (1, 1) });
+		if (m == Mode.hexagon || m == Mode.rhomb)
+		{
+			int di = j % 2 == 0 ? -1 : 1;
+			d.AddRange(new[] { (di, -1), (di, 1) });
+		}
+		return d.Select(o => (i + o.Item1, j + o.Item2));
+	}
+
+	/// <summary>The colour on the bar that adds most (or fewest) cells to the player's region.</summary>
+	protected static byte Choose(int player = 1, bool best = true)
+	{
+		var onBar = Enumerable.Range(0, 6).Where(v => Scene.Find(ColourNames[v]) != null).Select(v => (byte)v);
+		return best ? onBar.OrderByDescending(v => Gain(v, player)).First() : onBar.OrderBy(v => Gain(v, player)).First();
 	}
 
 	protected static bool Logged(string text) => Engine.Log.Any(l => l.Contains(text));

@@ -17,48 +17,18 @@ public class LevelsTest : GameTest
 
 	static Vector3 At(string name) => Scene.Find(name).transform.localPosition;
 
-	/// <summary>Neighbours of (i, j) by mode, as FloodFillReachesTheNeighboursOfTheMode checks them; Win uses them.</summary>
-	static IEnumerable<(int, int)> Near(Mode m, int i, int j)
-	{
-		int d = j % 2 == 0 ? -1 : 0;
-		var square = new[] { (i - 1, j), (i + 1, j), (i, j - 1), (i, j + 1) };
-		if (m == Mode.square) return square;
-		if (m == Mode.circle) return square.Concat(new[] { (i - 1, j - 1), (i - 1, j + 1), (i + 1, j - 1), (i + 1, j + 1) });
-		var diagonals = new[] { (i + d, j - 1), (i + d, j + 1), (i + d + 1, j - 1), (i + d + 1, j + 1) };
-		return m == Mode.hexagon ? diagonals.Concat(new[] { (i - 1, j), (i + 1, j) }) : diagonals;
-	}
-
 	/// <summary>Taps, each time, the colour that makes the region largest, until the board is full.</summary>
 	static int Win()
 	{
 		var lv = GameController.instance.level;
-		var cells = Enumerable.Range(0, lv.size_i).SelectMany(i => Enumerable.Range(0, lv.size_j).Select(j => (i, j)))
-			.Where(c => lv.matrix[c.i, c.j].active).ToList();
 		int taps = 0;
-		while (cells.Any(c => !lv.matrix[c.i, c.j].checked_pixel) && taps < 40)
+		while (lv.matrix.Cast<Info>().Any(c => c != null && c.active && !c.checked_pixel) && taps < 40)
 		{
-			var owned = new HashSet<(int, int)>(cells.Where(c => lv.matrix[c.i, c.j].checked_pixel || lv.matrix[c.i, c.j].start));
-			byte best = Enumerable.Range(0, 6).Select(v => (byte)v).Where(v => v != GameController.instance.current_value)
-				.OrderByDescending(v => Flood(lv, owned, v)).First();
-			Tap(Colors.instance.ColorById(best), 0.3f);
+			Tap(ColourNames[Choose()], 0.3f);
 			taps++;
 		}
 		Engine.Run(2.5f);
 		return taps;
-	}
-
-	static int Flood(Level lv, HashSet<(int, int)> owned, byte v)
-	{
-		var region = new HashSet<(int, int)>(owned);
-		var todo = new Stack<(int, int)>(owned);
-		while (todo.Count > 0)
-		{
-			var (i, j) = todo.Pop();
-			foreach (var (a, b) in Near(lv.game_mode, i, j))
-				if (a >= 0 && b >= 0 && a < lv.size_i && b < lv.size_j && lv.matrix[a, b].active && lv.matrix[a, b].value == v && region.Add((a, b)))
-					todo.Push((a, b));
-		}
-		return region.Count;
 	}
 
 	/// <summary>A board of the test's own, drawn by Board: every cell active, start at (0,0).</summary>

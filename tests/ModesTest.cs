@@ -1,6 +1,5 @@
 // Jobs 9-12: free game in four shapes, battle against the bot, two-player duel, 99-second mode and
 // its leaderboard. Moves are computed from the board: the colour on the bar that adds most cells.
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -8,61 +7,9 @@ using Xunit;
 
 public class ModesTest : GameTest
 {
-	static readonly string[] Names = { "Yellow", "Blue", "Violet", "Green", "Orange", "Red" };
 	static GameController Game => GameController.instance;
 
-	/// <summary>The cells colour v would add to the player's region (the flood the game runs).</summary>
-	static int Gain(byte v, int player)
-	{
-		Level l = Game.level;
-		var seen = new bool[l.size_i, l.size_j];
-		var stack = new Stack<(int, int)>();
-		for (int i = 0; i < l.size_i; i++)
-			for (int j = 0; j < l.size_j; j++)
-			{
-				Info c = l.matrix[i, j];
-				bool own = player == 1 ? c.checked_pixel || (Game.start_first && c.start)
-					: c.checked_pixel_second || (Game.start_second && c.second_player_start);
-				if (own) { seen[i, j] = true; stack.Push((i, j)); }
-			}
-		int count = 0;
-		while (stack.Count > 0)
-		{
-			var (i, j) = stack.Pop();
-			foreach (var (a, b) in Near(l.game_mode, i, j))
-			{
-				if (a < 0 || b < 0 || a >= l.size_i || b >= l.size_j || seen[a, b]) continue;
-				Info c = l.matrix[a, b];
-				if (!c.active || c.value != v || c.checked_pixel || c.checked_pixel_second) continue;
-				seen[a, b] = true;
-				count++;
-				stack.Push((a, b));
-			}
-		}
-		return count;
-	}
-
-	static IEnumerable<(int, int)> Near(Mode m, int i, int j)
-	{
-		var d = new List<(int, int)> { (0, -1), (0, 1) };
-		if (m != Mode.rhomb) d.AddRange(new[] { (-1, 0), (1, 0) });
-		if (m == Mode.circle) d.AddRange(new[] { (-1, -1), (-1, 1), (1, -1), (1, 1) });
-		if (m == Mode.hexagon || m == Mode.rhomb)
-		{
-			int di = j % 2 == 0 ? -1 : 1;
-			d.AddRange(new[] { (di, -1), (di, 1) });
-		}
-		return d.Select(o => (i + o.Item1, j + o.Item2));
-	}
-
-	/// <summary>The colour on the bar that adds most (or fewest) cells to the player's region.</summary>
-	static byte Choose(int player, bool best = true)
-	{
-		var onBar = Enumerable.Range(0, 6).Where(v => Scene.Find(Names[v]) != null).Select(v => (byte)v);
-		return best ? onBar.OrderByDescending(v => Gain(v, player)).First() : onBar.OrderBy(v => Gain(v, player)).First();
-	}
-
-	static void Press(byte v, float seconds = 0.2f) => Tap(Names[v], seconds);
+	static void Press(byte v, float seconds = 0.2f) => Tap(ColourNames[v], seconds);
 
 	/// <summary>Player 1's moves (best or worst), each bot answer awaited, until a result panel opens.</summary>
 	static int PlayUntilEnd(bool best = true)
@@ -167,7 +114,7 @@ public class ModesTest : GameTest
 		{
 			Press(Choose(1), 0.1f);
 			if (Ended()) break;
-			int most = Enumerable.Range(0, 6).Where(v => Scene.Find(Names[v]) != null).Max(v => Gain((byte)v, 2));
+			int most = Enumerable.Range(0, 6).Where(v => Scene.Find(ColourNames[v]) != null).Max(v => Gain((byte)v, 2));
 			int before = move == 0 ? 1 : int.Parse(Scene.Text("steps").Split('/')[1]);
 			Engine.Run(1f);
 			Assert.Equal(before + most, int.Parse(Scene.Text("steps").Split('/')[1]));
