@@ -297,7 +297,8 @@ public static class Scene
 
 	/// <summary>
 	/// A button: sprite, collider and a tk2dUIItem that sends `method` to `target` when clicked
-	/// (how the scene's buttons call GUIController and the other components).
+	/// (how the scene's buttons call GUIController and the other components); a null target is the
+	/// button itself.
 	/// </summary>
 	private static GameObject Button(string name, GameObject parent, GameObject target, string method, float x = 0, float y = 0)
 	{
@@ -305,7 +306,7 @@ public static class Scene
 		go.AddComponent<tk2dSprite>();
 		go.AddComponent<BoxCollider>();
 		var item = go.AddComponent<tk2dUIItem>();
-		item.sendMessageTarget = target;
+		item.sendMessageTarget = target ?? go;
 		item.SendMessageOnClickMethodName = method;
 		return go;
 	}
@@ -548,13 +549,7 @@ public static class Scene
 		Button("FreeGameCircle", elems[18], main, "FreeGameCircle", 0.6f, 1.2f);
 		Button("FreeGameHexagon", elems[18], main, "FreeGameHexagon", -0.6f, 0f);
 		Button("FreeGameRhombe", elems[18], main, "FreeGameRhombe", 0.6f, 0f);
-		var timeMode = Obj("TimeMode", elems[18], 0, -1.2f);
-		timeMode.AddComponent<tk2dSprite>();
-		timeMode.AddComponent<BoxCollider>();
-		timeMode.AddComponent<RequestButton>().level = -21;
-		var timeItem = timeMode.AddComponent<tk2dUIItem>();
-		timeItem.sendMessageTarget = timeMode;
-		timeItem.SendMessageOnClickMethodName = "OnClick";
+		Button("TimeMode", elems[18], null, "OnClick", 0, -1.2f).AddComponent<RequestButton>().level = -21;
 		gui.highscore = Label("highscore", elems[18], 0, -1.8f);
 		Button("ShowLeaderboard", elems[18], servicesObj, "ShowLeaderboard", 1.2f, -1.2f);
 
@@ -573,24 +568,14 @@ public static class Scene
 		string[] requestPrefix = { "Bot", "Duel" };
 		for (int k = 0; k < 2; k++)
 		{
-			var sliderObj = Obj(sliderNames[k], elems[21], 0, 1f - 1.3f * k);
-			sliderObj.AddComponent<tk2dSprite>();
-			sliderObj.AddComponent<BoxCollider>();
+			var sliderObj = Button(sliderNames[k], elems[21], null, "OnClick", 0, 1f - 1.3f * k);
 			var slider = sliderObj.AddComponent<Slider>();
-			var sliderItem = sliderObj.AddComponent<tk2dUIItem>();
-			sliderItem.sendMessageTarget = sliderObj;
-			sliderItem.SendMessageOnClickMethodName = "OnClick";
 			slider.id = k;
 			slider.slider = Obj("slider", sliderObj, 0, 0, 1);
 			for (int b = 0; b < 4; b++)
 			{
-				var req = Obj(requestPrefix[k] + (b + 1), slider.slider, -1.2f + 0.8f * b, -0.5f);
-				req.AddComponent<tk2dSprite>();
-				req.AddComponent<BoxCollider>();
+				var req = Button(requestPrefix[k] + (b + 1), slider.slider, null, "OnClick", -1.2f + 0.8f * b, -0.5f);
 				req.AddComponent<RequestButton>().level = (k == 0 ? -5 : -9) - b;
-				var reqItem = req.AddComponent<tk2dUIItem>();
-				reqItem.sendMessageTarget = req;
-				reqItem.SendMessageOnClickMethodName = "OnClick";
 			}
 			sliders[k] = slider;
 		}
@@ -603,13 +588,7 @@ public static class Scene
 		string[] toggles = { "Sound", "Music", "Notification" };
 		for (int k = 0; k < toggles.Length; k++)
 		{
-			var t = Obj(toggles[k], elems[24], 0.8f, 2f - 0.7f * k);
-			t.AddComponent<tk2dSprite>();
-			t.AddComponent<BoxCollider>();
-			t.AddComponent<Toggle>().key = toggles[k];
-			var item = t.AddComponent<tk2dUIItem>();
-			item.sendMessageTarget = t;
-			item.SendMessageOnClickMethodName = "OnToggleClick";
+			Button(toggles[k], elems[24], null, "OnToggleClick", 0.8f, 2f - 0.7f * k).AddComponent<Toggle>().key = toggles[k];
 		}
 		var languagesObj = languages.gameObject;
 		languagesObj.transform.parent = elems[24].transform;
@@ -624,13 +603,7 @@ public static class Scene
 		string[] languageCodes = { "En", "ru" };
 		for (int k = 0; k < languageCodes.Length; k++)
 		{
-			var lb = Obj(languageCodes[k], page1, -0.5f + 1f * k, 0);
-			lb.AddComponent<tk2dSprite>();
-			lb.AddComponent<BoxCollider>();
-			lb.AddComponent<LanguageButton>().language = languageCodes[k];
-			var item = lb.AddComponent<tk2dUIItem>();
-			item.sendMessageTarget = lb;
-			item.SendMessageOnClickMethodName = "OnClickLanguage";
+			Button(languageCodes[k], page1, null, "OnClickLanguage", -0.5f + 1f * k, 0).AddComponent<LanguageButton>().language = languageCodes[k];
 		}
 		Button("OpenCredits", elems[24], main, "OpenCredits", 0, -1.2f);
 		Button("Clear", elems[24], main, "Clear", -0.8f, -2f);
@@ -769,13 +742,9 @@ public static class Scene
 		scroll.pagesIndicator = new List<tk2dSprite>();
 		for (int p = 0; p < pagesCount; p++)
 		{
-			var ind = Obj(p.ToString(), elems[8], -0.3f + 0.6f * p, -3.5f);
-			scroll.pagesIndicator.Add(ind.AddComponent<tk2dSprite>());
-			ind.AddComponent<BoxCollider>();
+			var ind = Button(p.ToString(), elems[8], null, "OnClickPage", -0.3f + 0.6f * p, -3.5f);
+			scroll.pagesIndicator.Add(ind.GetComponent<tk2dSprite>());
 			ind.AddComponent<PageIndicator>().scroll = scroll;
-			var item = ind.AddComponent<tk2dUIItem>();
-			item.sendMessageTarget = ind;
-			item.SendMessageOnClickMethodName = "OnClickPage";
 		}
 		gui.scroll = scroll;
 		disabledAfterLoad.Add(scroll);
