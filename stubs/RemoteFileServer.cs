@@ -3,7 +3,7 @@
 // "http://remote.studio.example/Ads.xml") is answered with the file of the same name (the last
 // path segment) from Folder, as text/xml; 404 when there is no such file. Used as an HTTP proxy:
 // set http_proxy to ProxyUrl and WWW's request for the studio's address lands here.
-// Test-facing: new RemoteFileServer(folder), ProxyUrl, Port, Requests (request lines served), Dispose().
+// Test-facing: new RemoteFileServer(folder), ProxyUrl, Port, Dispose().
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,7 +17,6 @@ public sealed class RemoteFileServer : IDisposable
 	readonly TcpListener listener;
 	readonly Thread acceptThread;
 	volatile bool stopped;
-	readonly List<string> requests = new List<string>();
 
 	public string Folder { get; private set; }
 	public int Port { get; private set; }
@@ -26,12 +25,6 @@ public sealed class RemoteFileServer : IDisposable
 	public string ProxyUrl
 	{
 		get { return "http://127.0.0.1:" + Port; }
-	}
-
-	/// <summary>Request lines received so far, with the status answered ("GET /Ads.xml HTTP/1.1 -> 200").</summary>
-	public List<string> Requests
-	{
-		get { lock (requests) return new List<string>(requests); }
 	}
 
 	public RemoteFileServer(string folder)
@@ -100,9 +93,6 @@ public sealed class RemoteFileServer : IDisposable
 						body = Encoding.UTF8.GetBytes("not found");
 					}
 				}
-				lock (requests)
-					requests.Add(requestLine + " -> " + status);
-
 				string reason = status == 200 ? "OK" : status == 404 ? "Not Found" : "Method Not Allowed";
 				string header =
 					"HTTP/1.1 " + status + " " + reason + "\r\n" +

@@ -12,16 +12,12 @@ using UnityEngine;
 
 public enum ADCVideoZoneType
 {
-	None,
-	Interstitial,
-	V4VC
 }
 
 /// <summary>What a finished video reports.</summary>
 public class AdColonyAd
 {
 	public bool shown = true;
-	public bool iapEnabled;
 
 	public override string ToString()
 	{

@@ -31,18 +31,7 @@ namespace ChartboostSDK
 
 	public enum CBImpressionError
 	{
-		Internal,
-		InternetUnavailable,
-		TooManyConnections,
-		WrongOrientation,
-		FirstSessionInterstitialsDisabled,
-		NetworkFailure,
-		NoAdFound,
-		SessionNotStarted,
-		ImpressionAlreadyVisible,
-		NoHostActivity,
-		UserCancellation,
-		InvalidLocation
+		NoAdFound
 	}
 
 	/// <summary>In-play ad placeholder (declared by the game, never loaded).</summary>

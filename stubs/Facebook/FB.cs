@@ -1,7 +1,7 @@
 // Stand-in for the Facebook SDK: Init calls back, Login signs in, Feed is recorded; nothing is
 // sent anywhere. Callbacks arrive at a later frame (Engine.Post).
 // Test-facing: FB.Feeds (every post, as FBFeed), FB.Calls ("Init", "Login SCOPE", "Feed LINK"),
-// FB.IsLoggedIn, FB.LogOut(). Everything resets on Engine.Cleared.
+// FB.IsLoggedIn. Everything resets on Engine.Cleared.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,7 +47,6 @@ namespace Facebook
 		public static List<string> Calls = new List<string>();
 
 		static bool loggedIn;
-		static bool initialized;
 
 		static FB()
 		{
@@ -59,7 +58,6 @@ namespace Facebook
 			Feeds = new List<FBFeed>();
 			Calls = new List<string>();
 			loggedIn = false;
-			initialized = false;
 		}
 
 		static void Record(string call)
@@ -73,24 +71,11 @@ namespace Facebook
 			get { return loggedIn; }
 		}
 
-		public static bool IsInitialized
-		{
-			get { return initialized; }
-		}
-
-		/// <summary>Test call: the user is signed out.</summary>
-		public static void LogOut()
-		{
-			loggedIn = false;
-			Record("LogOut");
-		}
-
 		public static void Init(Action onInitComplete, Action<bool> onHideUnity = null)
 		{
 			Record("Init");
 			Engine.Post(() =>
 			{
-				initialized = true;
 				onInitComplete?.Invoke();
 			});
 		}

@@ -12,10 +12,6 @@ using UnityEngine;
 
 public enum GADBannerSize
 {
-	BANNER,
-	MEDIUM_RECTANGLE,
-	FULL_BANNER,
-	LEADERBOARD,
 	SMART_BANNER
 }
 
@@ -58,12 +54,6 @@ public static class GoogleMobileAd
 	public static bool IsInited
 	{
 		get { return inited; }
-	}
-
-	/// <summary>Whether an interstitial is loaded and not yet shown.</summary>
-	public static bool IsInterstitialReady
-	{
-		get { return interstitialReady; }
 	}
 
 	/// <summary>Whether any created banner is on screen now.</summary>

@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-        public float depth;
         public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
 
         /// <summary>The first live scene camera whose object is tagged "MainCamera".</summary>
@@ -33,16 +31,11 @@ namespace UnityEngine
             var c = transform.position;
             return new Vector3((p.x - c.x) / Unit + Screen.width / 2f, (p.y - c.y) / Unit + Screen.height / 2f, p.z - c.z);
         }
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
-        public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
     }
 
     /// <summary>bounds: centre = transform.position, size = transform.localScale.</summary>
     public class Renderer : Component
     {
-        public bool enabled = true;
-        public int sortingOrder;
         public Bounds bounds => new Bounds(transform.position, transform.localScale);
     }
     public class MeshRenderer : Renderer { }
@@ -53,15 +46,12 @@ namespace UnityEngine
     }
     public class BoxCollider : Collider
     {
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
     }
 
     public class AudioClip : Object
     {
         public float length { get; }
         public AudioClip(string name, float length) { this.name = name; this.length = length; }
-        public AudioClip() : this("", 0f) { }
     }
 
     /// <summary>isPlaying is true after Play() until clip.length seconds have passed (always while loop), or Stop().</summary>
@@ -72,17 +62,10 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop, mute;
         public bool playOnAwake = true;
-        bool playing, paused;
+        bool playing;
         double startedAt;
-        public bool isPlaying => playing && !paused && clip != null && (loop || Engine.time - startedAt < clip.length);
-        public float time => playing && clip != null ? (float)(Engine.time - startedAt) : 0f;
-        public void Play() { if (clip == null) return; playing = true; paused = false; startedAt = Engine.time; }
-        public void Play(ulong delay) => Play();
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
-        public void Stop() { playing = false; paused = false; }
-        public void Pause() { paused = true; }
-        public void UnPause() { paused = false; }
+        public bool isPlaying => playing && clip != null && (loop || Engine.time - startedAt < clip.length);
+        public void Play() { if (clip == null) return; playing = true; startedAt = Engine.time; }
         void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
     }
 }

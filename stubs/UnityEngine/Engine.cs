@@ -410,7 +410,6 @@ namespace UnityEngine
             invokes.Add(new Invocation { owner = mb, method = method, due = time + t, repeat = repeat, seq = invokeSeq++ });
         }
         internal static void CancelInvoke(MonoBehaviour mb, string method) => invokes.RemoveAll(i => i.owner == (object)mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.owner == (object)mb && (method == null || i.method == method));
 
         static void RunInvokes()
         {

@@ -9,14 +9,11 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface IUserProfile
     {
-        string userName { get; }
-        string id { get; }
     }
 
     public interface ILocalUser : IUserProfile
     {
         bool authenticated { get; }
-        bool underage { get; }
         void Authenticate(Action<bool> callback);
     }
 
@@ -41,9 +38,6 @@ namespace UnityEngine.SocialPlatforms
         class User : ILocalUser
         {
             public bool authenticated => signedIn;
-            public bool underage => false;
-            public string userName => signedIn ? "Player" : "";
-            public string id => signedIn ? "1" : "0";
             public void Authenticate(Action<bool> callback)
             {
                 signedIn = true;

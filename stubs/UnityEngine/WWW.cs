@@ -49,11 +49,8 @@ namespace UnityEngine
             if (!task.Wait(TimeSpan.FromSeconds(seconds))) timedOut = true;
         }
 
-        public bool isDone => task.IsCompleted || timedOut;
         public string error => task.IsCompleted ? err : timedOut ? "Request timed out" : null;
         public string text => task.IsCompleted ? body ?? "" : "";
-        public byte[] bytes => task.IsCompleted ? data ?? new byte[0] : new byte[0];
-        public float progress => isDone ? 1f : 0f;
         public void Dispose() { }
     }
 }

@@ -3,9 +3,9 @@
 using System;
 using UnityEngine;
 
-public class tk2dSpriteCollectionData { public string name = ""; }
+public class tk2dSpriteCollectionData { }
 
-public class tk2dFontData { public string name = ""; }
+public class tk2dFontData { }
 
 public class tk2dBaseSprite : MonoBehaviour
 {
@@ -13,11 +13,7 @@ public class tk2dBaseSprite : MonoBehaviour
     public Vector3 scale = Vector3.one;
     public tk2dSpriteCollectionData Collection;
     public string spriteName = "";
-    public int spriteId;
     public void SetSprite(string name) { spriteName = name; }
-    public void SetSprite(int id) { spriteId = id; spriteName = id.ToString(); }
-    public void SetSprite(tk2dSpriteCollectionData collection, string name) { Collection = collection; spriteName = name; }
-    public void ForceBuild() { }
 }
 
 public class tk2dSprite : tk2dBaseSprite { }
@@ -26,12 +22,6 @@ public class tk2dTextMesh : MonoBehaviour
 {
     public string text = "";
     public Color color = Color.white;
-    public tk2dFontData font;
-    public int maxChars = 16;
-    public TextAnchor anchor = TextAnchor.MiddleCenter;
-    public float scale = 1f;
-    public void Commit() { }
-    public void ForceBuild() { }
 }
 
 public class tk2dUIItem : MonoBehaviour
@@ -54,23 +44,18 @@ public class tk2dUIItem : MonoBehaviour
 
 public class tk2dCameraResolutionOverride
 {
-    public enum AutoScaleMode { None, FitWidth, FitHeight, FitVisible, StretchToFit, ClosestMultipleOfTwo, PixelPerfect, Fill }
-    public string name = "Override";
+    public enum AutoScaleMode { None }
     public AutoScaleMode autoScaleMode = AutoScaleMode.None;
     public float scale = 1f;
-    public int width = -1, height = -1;
 }
 
 public class tk2dCamera : MonoBehaviour
 {
     public tk2dCameraResolutionOverride[] resolutionOverride = { new tk2dCameraResolutionOverride() };
     public Vector2 TargetResolution => new Vector2(Screen.width, Screen.height);
-    public Camera ScreenCamera => GetComponent<Camera>();
 }
 
 public class tk2dCameraAnchor : MonoBehaviour
 {
     public Vector2 AnchorOffsetPixels;
-    public TextAnchor AnchorPoint = TextAnchor.MiddleCenter;
-    public Camera AnchorCamera;
 }
