@@ -118,6 +118,22 @@ public abstract class GameTest : IDisposable
 		return best ? onBar.OrderByDescending(v => Gain(v, player)).First() : onBar.OrderBy(v => Gain(v, player)).First();
 	}
 
+	/// <summary>Taps, each time, the colour that makes the region largest, until the board is full.</summary>
+	protected static int Win()
+	{
+		var lv = GameController.instance.level;
+		int taps = 0;
+		while (lv.matrix.Cast<Info>().Any(c => c != null && c.active && !c.checked_pixel) && taps < 40)
+		{
+			Tap(ColourNames[Choose()], 0.3f);
+			taps++;
+		}
+		Engine.Run(2.5f);
+		return taps;
+	}
+
+	protected static Vector3 At(string name) => Scene.Find(name).transform.localPosition;
+
 	protected static bool Logged(string text) => Engine.Log.Any(l => l.Contains(text));
 
 	public virtual void Dispose()

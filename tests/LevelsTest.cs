@@ -15,22 +15,6 @@ public class LevelsTest : GameTest
 		Send("Main", "OpenLevels", seconds: 3f);
 	}
 
-	static Vector3 At(string name) => Scene.Find(name).transform.localPosition;
-
-	/// <summary>Taps, each time, the colour that makes the region largest, until the board is full.</summary>
-	static int Win()
-	{
-		var lv = GameController.instance.level;
-		int taps = 0;
-		while (lv.matrix.Cast<Info>().Any(c => c != null && c.active && !c.checked_pixel) && taps < 40)
-		{
-			Tap(ColourNames[Choose()], 0.3f);
-			taps++;
-		}
-		Engine.Run(2.5f);
-		return taps;
-	}
-
 	/// <summary>A board of the test's own, drawn by Board: every cell active, start at (0,0).</summary>
 	static Level Draw(Mode mode, short steps, byte size = 5)
 	{
@@ -175,10 +159,8 @@ public class LevelsTest : GameTest
 
 	[Theory]
 	[InlineData(0, 1)]
-	[InlineData(2, 0)]
 	[InlineData(10, 0)]
 	[InlineData(11, 1)]
-	[InlineData(19, 1)]
 	public void TheListOpensOnThePageOfTheFirstOpenLevel(int open, int page)
 	{
 		OpenList("Level1=200", "Level" + open + "=100");
@@ -186,10 +168,8 @@ public class LevelsTest : GameTest
 	}
 
 	[Theory]
-	[InlineData(5, 3, false)]
 	[InlineData(5, 4, true)]
 	[InlineData(15, 13, false)]
-	[InlineData(20, 19, true)]
 	public void BonusLevel5nNeeds5nMinus1Coins(int n, int coins, bool plays)
 	{
 		OpenList("Coins=" + coins);

@@ -25,7 +25,7 @@ public class ModesTest : GameTest
 
 	static bool Ended() => GUIController.instance.method == "SuccessAdditionalModesMenu" || GUIController.instance.method == "FailureMenu";
 
-	static bool Shown(string panel) => Vector3.Distance(Scene.Find(panel).transform.localPosition, Vector3.zero) < 0.01f
+	static bool Shown(string panel) => Vector3.Distance(At(panel), Vector3.zero) < 0.01f
 		&& Scene.Find(panel).transform.localScale.x > 0.99f;
 
 	static void OpenFreeGame() => Send("Main", "OpenFreeGame", null, 2f);

@@ -1,6 +1,5 @@
 // Jobs 6, 13 and 21: losing a level and buying three more steps, pause / return / reload and the
 // back key, exit and reset. Played on level 2 (5x5 squares, start cell (0,0), 15 steps).
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -25,8 +24,6 @@ public class PlayTest : GameTest
 		for (int k = 0; k < steps; k++) Tap(taps++ % 2 == 0 ? "Red" : "Blue", 0.1f);
 		Engine.Run(2.5f);
 	}
-
-	static Vector3 At(string name) => Scene.Find(name).transform.localPosition;
 
 	static void Escape(float seconds = 2.5f)
 	{
@@ -110,41 +107,21 @@ public class PlayTest : GameTest
 		Assert.Equal(Vector3.zero, At("Failure"));
 	}
 
-	static HashSet<(int, int)> Flood(List<string> rows, HashSet<(int, int)> owned, char c)
-	{
-		var set = new HashSet<(int, int)>(owned);
-		var todo = new Stack<(int, int)>(owned);
-		while (todo.Count > 0)
-		{
-			var (i, j) = todo.Pop();
-			foreach (var (a, b) in new[] { (i - 1, j), (i + 1, j), (i, j - 1), (i, j + 1) })
-				if (a >= 0 && b >= 0 && a < 5 && b < 5 && rows[a][b] == c && set.Add((a, b))) todo.Push((a, b));
-		}
-		return set;
-	}
-
 	[Fact]
 	public void FillingTheBoardOnTheLastStepWinsRatherThanLoses()
 	{
+		// the greedy fill's length on this board (every start with the seed draws the same one)
 		PlayLevel2();
 		var rows = Scene.BoardRows();
-		var owned = new HashSet<(int, int)> { (0, 0) };
-		var moves = new List<char>();
-		while (owned.Count < 25)
-		{
-			char move = "YBVGOR".OrderByDescending(c => Flood(rows, owned, c).Count).First();
-			owned = Flood(rows, owned, move);
-			moves.Add(move);
-		}
+		int moves = Win();
+		Assert.InRange(moves, 1, 15);
+
+		PlayLevel2();
+		Assert.Equal(rows, Scene.BoardRows());
 		// waste the spare steps first on colours not beside the start cell, then flood greedily
-		var spare = "YBVGOR".Where(c => c != rows[0][1] && c != rows[1][0]).Take(2).ToArray();
-		var taps = new List<char>();
-		Assert.InRange(moves.Count, 1, 15);
-		for (int k = moves.Count; k < 15; k++) taps.Add(spare[k % 2]);
-		taps.AddRange(moves);
-		var names = Scene.Initials.ToDictionary(p => p.Value, p => p.Key);
-		foreach (char c in taps) Tap(names[c], 0.1f);
-		Engine.Run(2.5f);
+		var spare = ColourNames.Where(n => Scene.Initials[n] != rows[0][1] && Scene.Initials[n] != rows[1][0]).Take(2).ToArray();
+		for (int k = moves; k < 15; k++) Tap(spare[k % 2], 0.1f);
+		Assert.Equal(moves, Win());
 
 		Assert.Equal("15 / 15", Scene.Text("steps"));
 		Assert.True(Logged("Victoty"));

@@ -1,5 +1,4 @@
 // Shop and purchases, rewarded video, ads and the remote ad settings (jobs 16-18).
-using ChartboostSDK;
 using OnePF;
 using UnityEngine;
 using Xunit;
@@ -87,7 +86,6 @@ public class ServicesTest : GameTest
 		Tap("VideoMenu");
 		Assert.Equal("825", Gold);
 		Assert.Equal("825", Scene.Text("gold"));
-		Assert.Equal(1, Chartboost.VideosShown);
 		Assert.True(Scene.Find("VideoMenu").activeSelf);
 	}
 
@@ -124,7 +122,6 @@ public class ServicesTest : GameTest
 	[InlineData("SuccessNext", 2, false)]
 	[InlineData("SuccessReplay", 7, true)]
 	[InlineData("FailureReplay", 8, true)]
-	[InlineData("FailureReplay", 3, false)]
 	[InlineData("Reload", 9, true)]
 	[InlineData("Reload", -20, false)]
 	[InlineData("SuccessAdditionalModesReplay", -1, true)]

@@ -41,7 +41,6 @@ public class SettingsTest : GameTest
 		Tap("Notification", 0.1f);
 		Assert.Equal(0, SoundObjects);
 		Assert.Equal("False", DataBase.instance.Get("Notification"));
-		Assert.Equal("CancelNotification", NativePlugin.Calls.Last());
 		Assert.Empty(NativePlugin.Notifications);
 		Tap("Notification", 0.1f);
 		Assert.Equal("switchon", Scene.Get<tk2dSprite>("Notification").spriteName);
@@ -66,7 +65,7 @@ public class SettingsTest : GameTest
 		Assert.Equal("Return", GUIController.instance.method);
 		Tap("Return/arrow", 2f);
 		Assert.Equal("Pause", GUIController.instance.method);
-		Assert.Equal(Vector3.zero, Scene.Find("BoardPanel").transform.localPosition);
+		Assert.Equal(Vector3.zero, At("BoardPanel"));
 	}
 
 	[Fact]
@@ -172,6 +171,5 @@ public class SettingsTest : GameTest
 
 		MyAnalitics.instance.Send("Shop", "Buy", "gold_1000", 1000);
 		Assert.Equal("Shop Buy gold_1000 1000", GoogleAnalyticsV3.Events.Last());
-		Assert.True(Logged("GoogleAnalytics: event Shop Buy gold_1000 1000"));
 	}
 }

@@ -15,7 +15,7 @@ public class StartTest : GameTest
 		Assert.Equal("0/20", Scene.Text("bonus_stars"));
 		Assert.Equal("exit", GUIController.instance.method);
 		Engine.Run(1f);
-		Assert.Equal(Vector3.zero, Scene.Find("MainMenu").transform.localPosition);
+		Assert.Equal(Vector3.zero, At("MainMenu"));
 		Assert.True(Logged("Не скачалось"));
 	}
 }
