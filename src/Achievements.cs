@@ -43,6 +43,7 @@ public class Achievements : MonoBehaviour
             {
                 if (flag)
                 {
+                    CreateNewXmlDocument();
                     Debug.Log("Achievements reset");
                 }
                 else
@@ -174,13 +175,13 @@ public class Achievements : MonoBehaviour
                         xmlDocumentStatus.SetValue(_achievement.ToString() + _level, AchievementStatus.Await);
                         Debug.Log("[ДОСТИЖЕНИЕ " + _achievement.ToString() + " помечено (id - " + ids[_achievement.ToString() + _level] + ")]");
                     }
+                    PlayerPrefs.SetString(this.GetType().ToString(), xmlDocumentStatus.OuterXml);
                 });
 
                 print("5");
 
-                // Runs right after ReportProgress returns, before its callback may have fired, so
-                // an Open or Await status set later by the callback is only saved by a later save
-                // such as the next report.
+                // Runs right after ReportProgress returns, before its callback may have fired; the
+                // callback saves the Open or Await status that it sets.
                 PlayerPrefs.SetString(this.GetType().ToString(), xmlDocumentStatus.OuterXml);
             }
         }
@@ -200,10 +201,11 @@ public class Achievements : MonoBehaviour
                 xmlDocumentStatus.SetValue(_id, AchievementStatus.Await);
                 Debug.Log("[ДОСТИЖЕНИЕ " + _id + " помечено (id - " + ids[_id] + ")]");
             }
+            PlayerPrefs.SetString(this.GetType().ToString(), xmlDocumentStatus.OuterXml);
         });
 
-        // Saves before the callback may update the status, so an Await entry can stay Await in the
-        // saved copy until another save happens.
+        // Saves before the callback may update the status; the callback saves the status that it
+        // sets.
         PlayerPrefs.SetString(this.GetType().ToString(), xmlDocumentStatus.OuterXml);
     }
 

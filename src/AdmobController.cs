@@ -97,6 +97,7 @@ public class AdmobController : Listener
 				banner.OnFailedLoadingAction = null;
 				banner.OnLoadedAction = null;
 				banner = null;
+				bannerFailed = false;
 				Invoke("CreateBanner",1.0f);
 			}
 		}

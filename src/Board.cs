@@ -139,7 +139,7 @@ public class Board : Listener {
 			// 512 px, so 8 cells give 64 px each. new_pixel_size_in_pixel is that size divided by
 			// the sprite's base size, and it is used as the tile's scale.
 			board_size = Screen.width - (Screen.width * offset_left * 2f);
-			new_pixel_size = board_size / level.size_i;
+			new_pixel_size = board_size / level.size_j;
 			new_pixel_size_in_pixel = (new_pixel_size * 1) / pixel_size;
 			one_pixel_size = new_pixel_size;
 
@@ -159,7 +159,7 @@ public class Board : Listener {
 			pixel_size = PixelSize.instance.GetPixelSize(Mode.circle)/0.8f;
 
 			board_size = Screen.width - (Screen.width * offset_left * 2f);
-			new_pixel_size = board_size / level.size_i;
+			new_pixel_size = board_size / level.size_j;
 			new_pixel_size_in_pixel = (new_pixel_size * 1) / pixel_size;
 			one_pixel_size = new_pixel_size;
 

@@ -88,7 +88,7 @@ public class ButtonLevel : Listener {
 			int k = n/5;
 			int m = (k * 5) - 1;
 			int coins = int.Parse(DataBase.instance.Get("Coins"));
-			if(coins >= m) {
+			if(coins >= m || n % 5 != 0) {
 				LoadLevel(n);
 			}
 			else {
@@ -163,6 +163,7 @@ public class ButtonLevel : Listener {
 
 			stars[1].transform.localPosition = new Vector3(0.15f,-0.44f,0);
 			stars[1].SetActive(true);
+			stars[2].SetActive(false);
 		}
 		else if(stars_count == 3) {
 			stars[0].transform.localPosition = new Vector3(-0.317f,-0.44f,0);

@@ -102,7 +102,7 @@ public class Colors : MonoBehaviour
         // Empty is fully transparent.
         color_array[6] = new Color32(0, 0, 0, 0);
         color_array[7] = new Color32(255, 255, 255, 255);
-        color_array[8] = new Color32(43, 255, 81, 255);
+        color_array[8] = new Color32(139, 87, 42, 255);
         color_array[9] = new Color32(103, 111, 121, 255);
 
         // Keys must match the strings ColorById returns. Add throws on a duplicate key, so Awake

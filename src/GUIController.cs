@@ -105,9 +105,9 @@ public class GUIController : Listener
 	}
 	
 	/// <summary>
-	/// Runs the action stored in method by name through SendMessage, then clears it so one key
-	/// press fires the action only once. The text "null" is the no-action marker, not a null
-	/// reference.
+	/// Clears the action stored in method, then runs it by name through SendMessage, so one key
+	/// press fires the action only once and an action that it sets for the next press stays. The
+	/// text "null" is the no-action marker, not a null reference.
 	/// </summary>
 	void Back()
 	{
@@ -116,8 +116,9 @@ public class GUIController : Listener
 		}
 		else
 		{
-			gameObject.SendMessage(method);
+			string send = method;
 			method = "null";
+			gameObject.SendMessage(send);
 		}
 	}
 	
@@ -460,13 +461,13 @@ public class GUIController : Listener
 				int x;
 				int y;
 				
-				// Random.Range with ints excludes its upper bound, so x and y never reach the last
-				// row or column. The loop repeats until it lands on an active cell that is not a
-				// start cell.
+				// Random.Range with ints excludes its upper bound, so x and y cover every row and
+				// column. The loop repeats until it lands on an active cell that is not a start
+				// cell.
 				while(true)
 				{
-					x = UnityEngine.Random.Range(0, level.size_i - 1);
-					y = UnityEngine.Random.Range(0, level.size_j - 1);
+					x = UnityEngine.Random.Range(0, level.size_i);
+					y = UnityEngine.Random.Range(0, level.size_j);
 					
 					if(level.matrix[x,y].active == true && level.matrix[x,y].start == false) 
 						break;
@@ -1169,8 +1170,8 @@ public class GUIController : Listener
 	}
 	
 	/// <summary>
-	/// Replays after a win. retryCounter is incremented before the check, so with fail = 3 the
-	/// first ad plays on the second replay.
+	/// Replays after a win. retryCounter is incremented after the check, so with fail = 3 the
+	/// first ad plays on the third replay, as on the other replay paths.
 	/// </summary>
 	void SuccessReplay()
 	{
@@ -1183,7 +1184,6 @@ public class GUIController : Listener
 		StarIcon(false);
 		LevelIcon(false);
 		
-		retryCounter++;
 		GameController.instance.Restart();
 
 		GameSounds.instance.Click();
@@ -1193,6 +1193,7 @@ public class GUIController : Listener
 		{
 			AdmobController.instance.ShowInterstitial();
 		}
+		retryCounter++;
 	}
 	
 	void SuccessNext()

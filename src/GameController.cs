@@ -226,8 +226,7 @@ public class GameController : Listener
 				player_number = 1;
 			}
 			GUIController.instance.Change_Steps(player_1_scores, player_2_scores);
-			// A duel ends only when the two scores sum to every cell on the board. level_size
-			// counts inactive cells too, so a board with holes cannot reach this sum.
+			// A duel ends only when the two scores sum to every active cell on the board.
 			if (CheckForVictoryDuel())
 			{
 				Victory();
@@ -529,7 +528,10 @@ public class GameController : Listener
 		GameSounds.instance.SmoothStopMusic();
 
 		game_type = level.game_type;
-		level_size = level.size_i * level.size_j;
+		level_size = 0;
+		for (byte i = 0; i < level.size_i; i++)
+			for (byte j = 0; j < level.size_j; j++)
+				if (level.matrix[i, j].active) level_size++;
 		// finishedMoves is non-zero only in the timed mode between boards. Keeping steps_now there
 		// carries the move count across the regenerated fields.
 		if (finishedMoves == 0)
@@ -862,6 +864,7 @@ public class GameController : Listener
 		{
 			Destroy(tempParent.transform.GetChild(i).gameObject);
 		}
+		Destroy(tempParent);
 	}
 
 

@@ -102,7 +102,7 @@ public class GameSounds : Listener {
     // start main theme
     public void MainTheme()
     {
-        current = sounds[7];
+        current = sounds[4];
 		// Music starts only when the stored "Music" setting is exactly the string "True"
 		// (case-sensitive).
 		if (DataBase.instance.Get ("Music").Equals ("True")) {

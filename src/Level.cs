@@ -29,9 +29,10 @@ public class Level : System.ICloneable
 	public string bonus;
 	
 	/// <summary>
-	/// Fixed 50×50 grid; size_i and size_j give the part in use.
+	/// Fixed 100×100 grid, room for the editor's two-digit sizes; size_i and size_j give the part
+	/// in use.
 	/// </summary>
-	public Info[,] matrix = new Info[50,50];
+	public Info[,] matrix = new Info[100,100];
 	
 	/// <summary>
 	/// Shallow copy: the clone shares the same matrix and Info objects, so editing cells changes

@@ -273,14 +273,14 @@ public class LevelEditor : Listener
 		attribute = _document.CreateAttribute("start");
 		attribute.InnerText = start.ToString ();
 		newElement.Attributes.Append(attribute);
-		// The check uses level_index, not the level argument; these match after a load through
-		// LoadLevel, which sets both.
-		if(int.Parse(level_index) % 5 == 0)
+		// The check uses this_level, the level that SaveLevel is given, not the typed index field.
+		if(int.Parse(this_level) % 5 == 0)
 		{
 			attribute = _document.CreateAttribute("color");
-			// Stored as "r,g,b,a" using the current culture's number format, for example
-			// "1,0.5,0,1"; ColorParser splits on the same commas.
-			var str_color = color.r.ToString () + "," + color.g.ToString () + "," + color.b.ToString () + "," + color.a.ToString ();
+			// Stored as "r,g,b,a" in the invariant number format, for example "1,0.5,0,1", whatever
+			// the device's culture; ColorParser splits on the same commas.
+			var inv = System.Globalization.CultureInfo.InvariantCulture;
+			var str_color = color.r.ToString (inv) + "," + color.g.ToString (inv) + "," + color.b.ToString (inv) + "," + color.a.ToString (inv);
 			attribute.InnerText = str_color;
 			newElement.Attributes.Append(attribute);
 		}
@@ -387,7 +387,8 @@ public class LevelEditor : Listener
 	Color ColorParser(string str){
 		string[] strArray = new string[4];
 		strArray = str.Split (',');
-		return new Color (float.Parse(strArray[0]),float.Parse(strArray[1]),float.Parse(strArray[2]),float.Parse(strArray[3]));
+		var inv = System.Globalization.CultureInfo.InvariantCulture;
+		return new Color (float.Parse(strArray[0], inv),float.Parse(strArray[1], inv),float.Parse(strArray[2], inv),float.Parse(strArray[3], inv));
 	}
 
 	/// <summary>

@@ -74,6 +74,7 @@ public class LoadGame : Listener
 			GenerateMovesLevel ();
 		} else {
 			Level level = new Level ();
+			level.number = _number;
 
 			//load xml
 			foreach (XmlNode item in xmlDocument.DocumentElement.ChildNodes) {
@@ -271,7 +272,8 @@ public class LoadGame : Listener
 	Color ColorParser(string str){
 		string[] strArray = new string[4];
 		strArray = str.Split (',');
-		return new Color (float.Parse(strArray[0]),float.Parse(strArray[1]),float.Parse(strArray[2]),float.Parse(strArray[3]));
+		var inv = System.Globalization.CultureInfo.InvariantCulture;
+		return new Color (float.Parse(strArray[0], inv),float.Parse(strArray[1], inv),float.Parse(strArray[2], inv),float.Parse(strArray[3], inv));
 	}
 	void LoadObjectsInXml(XmlNode _itemObjects, ref Level level)
 	{

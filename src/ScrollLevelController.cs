@@ -75,9 +75,8 @@ public class ScrollLevelController : Listener
         }
         else
         {
-            string page_string = page.ToString();
-            // Leading digit plus one, so 1.2 becomes 2.
-            page = (byte.Parse(page_string[0].ToString())) + 1; // Округление
+            // Whole pages plus one, so 1.2 becomes 2 and 10.4 becomes 11.
+            page = (int)page + 1; // Округление
         }
 
 

@@ -28,7 +28,7 @@ public class Slider : MonoBehaviour {
 
             if (id < group.Count - 1)
                 for (int i = id + 1; i < group.Count; i++)
-                    iTween.MoveTo(group[i].gameObject, iTween.Hash("y", group[i].transform.localPosition.y - 1.1f, "time", 1, "islocal", true));
+                    iTween.MoveTo(group[i].gameObject, iTween.Hash("y", group[i].start_coords.y - 1.1f, "time", 1, "islocal", true));
 
             OpenSlider();
         }

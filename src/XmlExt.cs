@@ -55,6 +55,8 @@ internal static class XmlExt
 	// CHECK IS THE ATTRIBUTE EXISTS
 	public static bool CheckAttribute(this XmlDocument document, string _nodeName, string _attributename)
 	{
-		return document.DocumentElement.Attributes[_attributename] == null ? false : true;
+		// _nodeName is the root element's own name or, as in SetValue, an XPath relative to it.
+		XmlNode node = document.DocumentElement.Name == _nodeName ? document.DocumentElement : document.DocumentElement.SelectSingleNode(_nodeName);
+		return node == null || node.Attributes[_attributename] == null ? false : true;
 	}
 }

@@ -48,11 +48,17 @@ public class EditorTest : GameTest
 	{
 		Assert.Equal("1", LevelEditor.instance.this_level);
 		Assert.Equal(144, Scene.Pixels().Count);
+		Field(0, "60");
+		Gui("Set");
+		Assert.Equal(60 * 12, Scene.Pixels().Count);
+		Engine.Run(2f); // the colour reveal ends
 		Field(0, "3");
-		Field(1, "3");
+		Field(1, "4");
 		Gui("Set");
 		Engine.Run(0.5f);
-		Assert.Equal(9, Scene.Pixels().Count);
+		Assert.Equal(12, Scene.Pixels().Count);
+		var xs = Scene.Pixels().Select(p => Camera.main.WorldToScreenPoint(p.transform.position).x).ToList();
+		Assert.Equal(Screen.width, xs.Min() + xs.Max(), 1); // the columns fill the width between the margins
 		var pixel = At(0, 0);
 		Assert.True(pixel.info.active);
 
@@ -87,6 +93,7 @@ public class EditorTest : GameTest
 	[Fact]
 	public void SavedFifthLevelLoadsBackTheSame()
 	{
+		CommaDecimals();
 		Field(0, "3");
 		Field(1, "4");
 		Field(2, "9");
@@ -106,11 +113,12 @@ public class EditorTest : GameTest
 		TapCell(2, 3, shift: true);
 		Assert.Equal(2, LevelEditor.instance.choosed.Count);
 		Assert.NotNull(At(0, 1).GetComponent<tk2dSprite>()); // the star mark
-		Scene.Find("ColorPicker").GetComponent<ColorPicker>().Pick(new Color(1, 0, 0, 1));
+		Scene.Find("ColorPicker").GetComponent<ColorPicker>().Pick(new Color(1, 0.5f, 0, 1));
 		Gui("COLOR");
 		Gui("uncheck");
 		Assert.Empty(LevelEditor.instance.choosed);
 		Assert.Null(At(0, 1).GetComponent<tk2dSprite>());
+		Field(3, "3"); // typed, not loaded: level 5 is saved, colours included
 		Gui("Save");
 		Gui("Save"); // replaces the older copy
 		Assert.Single(File.ReadAllLines("Levels.xml"), l => l.Contains("<level5>"));
@@ -122,12 +130,12 @@ public class EditorTest : GameTest
 		Assert.Equal((3, 4, Mode.hexagon, "steps", 7), (level.size_i, level.size_j, level.game_mode, level.bonus, (int)level.task_steps));
 		Assert.True(level.matrix[0, 0].start);
 		Assert.False(level.matrix[1, 1].active);
-		Assert.Equal(Color.red, level.matrix[2, 3].start_color);
-		Assert.Equal(new[] { "Red", "Red", "Gray", "Empty" }, new[] { Scene.Cell(0, 1), Scene.Cell(2, 3), Scene.Cell(0, 2), Scene.Cell(1, 1) });
+		Assert.Equal(new Color(1, 0.5f, 0, 1), level.matrix[2, 3].start_color);
+		Assert.Equal(new[] { "Orange", "Orange", "Gray", "Empty" }, new[] { Scene.Cell(0, 1), Scene.Cell(2, 3), Scene.Cell(0, 2), Scene.Cell(1, 1) });
 
 		TapCell(0, 1); // a fifth level's cell cycles to its start colour
 		TapCell(0, 1);
 		TapCell(0, 1);
-		Assert.Equal("Red", Scene.Cell(0, 1));
+		Assert.Equal("Orange", Scene.Cell(0, 1));
 	}
 }

@@ -2,6 +2,7 @@
 // the remote settings server on loopback (an empty folder = offline; online: true serves stubs/remote).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -11,6 +12,7 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
+	static readonly CultureInfo culture = CultureInfo.CurrentCulture;
 	static readonly string offline_folder = Directory.CreateTempSubdirectory("remote-offline").FullName;
 	static RemoteFileServer offline_server, online_server;
 
@@ -136,8 +138,18 @@ public abstract class GameTest : IDisposable
 
 	protected static bool Logged(string text) => Engine.Log.Any(l => l.Contains(text));
 
+	/// <summary>A device culture that writes decimals with a comma and groups with a point ("1.000,5").</summary>
+	protected static void CommaDecimals()
+	{
+		var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+	}
+
 	public virtual void Dispose()
 	{
+		CultureInfo.CurrentCulture = culture;
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -53,6 +53,10 @@ public class LevelsTest : GameTest
 		Send("Main", "CloseLevels", seconds: 2.5f);
 		Assert.Null(Scene.LevelList());
 		Assert.Equal("exit", GUIController.instance.method);
+
+		DataBase.instance.Set("Level3", "202"); // one star, then two
+		Send("Main", "OpenLevels", seconds: 3f);
+		Assert.Contains(" 3:G** ", Scene.LevelList());
 	}
 
 	[Fact]
@@ -201,7 +205,9 @@ public class LevelsTest : GameTest
 	public void WonBonusLevelShowsThePictureThenSuccessAndNextAfterLevel4AsksForCoins()
 	{
 		OpenList("Level4=100", "Coins=0");
+		CommaDecimals();
 		Tap("Level4", 3f);
+		Assert.Equal(new Info().start_color, GameController.instance.level.matrix[0, 1].start_color); // no picture
 		Win();
 		Tap("SuccessNext", 2f);
 		Assert.Equal(DataBase.instance.Get("Coins") + "/4", Scene.Text("counter"));
@@ -217,6 +223,7 @@ public class LevelsTest : GameTest
 		Assert.Equal(0f, At("NextAfterAnimation").x, 2);
 		foreach (var info in lv.matrix.Cast<Info>().Where(x => x != null && x.active))
 			Assert.Equal(info.start_color, info.pixel.colored_sprite.color);
+		Assert.Contains(lv.matrix.Cast<Info>(), x => x != null && x.start_color == new Color(0.906f, 0.329f, 0.396f, 1));
 		Assert.Equal(-10f, At("Success").x, 2);
 		Tap("NextAfterAnimation", 2f);
 		Assert.Equal(Vector3.zero, At("Success"));

@@ -104,6 +104,18 @@ public class ModesTest : GameTest
 	}
 
 	[Fact]
+	public void ReopeningTheBotSliderShiftsTheDuelSliderOnce()
+	{
+		Start();
+		Send("Main", "OpenFightGame", null, 2f);
+		float y = At("SliderDuel").y;
+		Tap("SliderBot", 1.5f);
+		Tap("SliderBot", 0.2f); // closes; the duel slider starts back up
+		Tap("SliderBot", 1.5f);
+		Assert.Equal(y - 1.1f, At("SliderDuel").y, 3);
+	}
+
+	[Fact]
 	public void TheBotTakesTheColourThatAddsMostCells()
 	{
 		Start(seed: 2);

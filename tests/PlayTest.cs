@@ -57,9 +57,9 @@ public class PlayTest : GameTest
 	}
 
 	[Theory]
-	[InlineData(false, "exit")]
-	[InlineData(true, "null")]
-	public void FailureMenuOrTheBackKeyOnTheFailurePanelReturnsToTheMainMenu(bool key, string armedAfter)
+	[InlineData(false)]
+	[InlineData(true)]
+	public void FailureMenuOrTheBackKeyOnTheFailurePanelReturnsToTheMainMenu(bool key)
 	{
 		PlayLevel2();
 		Lose();
@@ -67,7 +67,7 @@ public class PlayTest : GameTest
 		Assert.Empty(Scene.Pixels());
 		Assert.Equal(Vector3.zero, At("MainMenu"));
 		Assert.Equal(-10f, At("Failure").x, 2);
-		Assert.Equal(armedAfter, GUIController.instance.method);
+		Assert.Equal("exit", GUIController.instance.method);
 	}
 
 	[Fact]
@@ -163,7 +163,7 @@ public class PlayTest : GameTest
 	[InlineData("OpenFightGame", "Battle", "CloseFightGame")]
 	[InlineData("OpenSettings", "Settings", "CloseSettings")]
 	[InlineData("OpenShop", "Shop", "CloseShop")]
-	public void TheBackKeyRunsTheMethodThePanelSetAndClearsIt(string open, string panel, string armed)
+	public void TheBackKeyRunsTheMethodThePanelSetAndKeepsTheOneItSets(string open, string panel, string armed)
 	{
 		Start();
 		Send("Main", open, seconds: 2.5f);
@@ -172,9 +172,9 @@ public class PlayTest : GameTest
 		Escape();
 		Assert.Equal(-15f, At(panel).y, 2);
 		Assert.Equal(Vector3.zero, At("MainMenu"));
-		Assert.Equal("null", GUIController.instance.method);
+		Assert.Equal("exit", GUIController.instance.method);
 		Escape(0.1f);
-		Assert.False(Engine.QuitRequested);
+		Assert.True(Engine.QuitRequested);
 	}
 
 	[Theory]
