@@ -113,9 +113,8 @@ public class ServicesTest : GameTest
 	}
 
 	/// <summary>
-	/// Ads.xml gives every counter 2: of two replays, next levels or reloads one shows an
-	/// interstitial (SuccessReplay counts before its check: the first; the others: the second),
-	/// except on levels 1-5 and the tutorial (-20); the banner shows likewise.
+	/// Ads.xml gives every counter 2: of two replays, next levels or reloads the second shows an
+	/// interstitial, except on levels 1-5 and the tutorial (-20); the banner shows likewise.
 	/// </summary>
 	[Theory]
 	[InlineData("SuccessNext", 7, true)]
