@@ -179,10 +179,6 @@ public class Achievements : MonoBehaviour
                 });
 
                 print("5");
-
-                // Runs right after ReportProgress returns, before its callback may have fired; the
-                // callback saves the Open or Await status that it sets.
-                PlayerPrefs.SetString(this.GetType().ToString(), xmlDocumentStatus.OuterXml);
             }
         }
     }
@@ -203,10 +199,6 @@ public class Achievements : MonoBehaviour
             }
             PlayerPrefs.SetString(this.GetType().ToString(), xmlDocumentStatus.OuterXml);
         });
-
-        // Saves before the callback may update the status; the callback saves the status that it
-        // sets.
-        PlayerPrefs.SetString(this.GetType().ToString(), xmlDocumentStatus.OuterXml);
     }
 
     private void CreateNewXmlDocument()
