@@ -303,9 +303,9 @@ public class Board : Listener {
 	}
 
 	//Coroutine magic
-	IEnumerator SetColors(bool without = false) {
+	IEnumerator SetColors(bool all_at_once = false) {
 		// With the slide-in, every tile is coloured at once, and start cells are included.
-		if(without) {
+		if(all_at_once) {
 			for(byte i=0; i<current_level.size_i; i++) {
 				for(byte j=0; j<current_level.size_j; j++) {
 					StartCoroutine(current_level.matrix[i,j].pixel.ColorWithDelay(Colors.instance.ColorById(current_level.matrix[i,j].value)));

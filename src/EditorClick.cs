@@ -20,8 +20,8 @@ public class EditorClick : MonoBehaviour
         
         item.sendMessageTarget = this.gameObject;
         item.OnClick += OnClick;
-        item.OnHoverOver += OnUp;
-        item.OnHoverOut += OnRelease;
+        item.OnHoverOver += OnHoverOver;
+        item.OnHoverOut += OnHoverOut;
     }
 
     void OnClick()
@@ -90,13 +90,13 @@ public class EditorClick : MonoBehaviour
     }
 
 
-    void OnUp()
+    void OnHoverOver()
     {
         // Highlights the hovered pixel in red.
         sprite.color = Color.red;
     }
 
-    void OnRelease()
+    void OnHoverOut()
     {
         // On hover out, restores the colour by the same fifth-level rule that OnClick uses.
         if (int.Parse(LevelEditor.instance.this_level) % 5 == 0)

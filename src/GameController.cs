@@ -120,14 +120,14 @@ public class GameController : Listener
 
 			// The board counts as filled when no active cell is left outside player 1's region.
 			// Inactive cells are ignored, so holes in the board do not block victory.
-			bool checking = true;
+			bool board_filled = true;
 			for (byte i = 0; i < level.size_i; i++)
 			{
 				for (byte j = 0; j < level.size_j; j++)
 				{
 					if (!level.matrix[i, j].checked_pixel && level.matrix[i, j].active)
 					{
-						checking = false;
+						board_filled = false;
 						break;
 					}
 				}
@@ -137,7 +137,7 @@ public class GameController : Listener
 
 			// Victory is checked before the move limit, so filling the board on the last allowed
 			// step still counts as a win.
-			if (checking)
+			if (board_filled)
 			{
 				Victory();
 				// In the single-player modes the return value is true on a loss or a normal move
@@ -148,7 +148,7 @@ public class GameController : Listener
 			{
 				if (steps_now >= steps_available)
 				{
-					Loosing();
+					Losing();
 					return true;
 				}
 			}
@@ -189,7 +189,7 @@ public class GameController : Listener
 					}
 				}
 				Task.instance.label.text = LocalizationText.GetText("player2");
-				player_1_scores = AnalizLevel(1);
+				player_1_scores = CountOwnedCells(1);
 				player_number = 2;
 			}
 			else
@@ -222,7 +222,7 @@ public class GameController : Listener
 					}
 				}
 				Task.instance.label.text = LocalizationText.GetText("player1");
-				player_2_scores = AnalizLevel(2);
+				player_2_scores = CountOwnedCells(2);
 				player_number = 1;
 			}
 			GUIController.instance.Change_Steps(player_1_scores, player_2_scores);
@@ -242,7 +242,7 @@ public class GameController : Listener
 		return (level_size == player_1_scores + player_2_scores) ? true : false;
 	}
 
-	short AnalizLevel(int player)
+	short CountOwnedCells(int player)
 	{
 		short count = 0;
 		for (byte i = 0; i < level.size_i; i++)
@@ -291,10 +291,10 @@ public class GameController : Listener
 		updatedTimer = value;
 		// The display rounds up, so the final second shows 1 rather than 0. The countdown effect
 		// fires when the display reaches 5, and playedCountdown makes sure it fires only once.
-		int time = (int)value + 1;
-		timerText.text = time.ToString();
+		int seconds_left = (int)value + 1;
+		timerText.text = seconds_left.ToString();
 
-		if (time == 5 && !playedCountdown) CountDown();
+		if (seconds_left == 5 && !playedCountdown) CountDown();
 	}
 
 	void CountDown()
@@ -347,7 +347,7 @@ public class GameController : Listener
 		Events.OnGoldCounters();
 	}
 
-	public void OpelAll()
+	public void OpenAll()
 	{
 		for (int i = 1; i <= 23; ++i)
 		{
@@ -493,18 +493,18 @@ public class GameController : Listener
 		// 2, the level after the bonus level.
 		if ((current_level + 1) % 5 == 0)
 		{
-			int level = (current_level + 1) / 5;
-			int uplevel = level * 5 - 1;
+			int bonus_number = (current_level + 1) / 5;
+			int required_coins = bonus_number * 5 - 1;
 			int coins = int.Parse(DataBase.instance.Get("Coins"));
-			if (coins >= uplevel)
+			if (coins >= required_coins)
 			{
 				Request(current_level + 1);
 			}
 			else
 			{
-				GUIController.instance.OpenBonusWindow(coins + "/" + uplevel, current_level + 2);
+				GUIController.instance.OpenBonusWindow(coins + "/" + required_coins, current_level + 2);
 				iTween.MoveTo(GUIController.instance.gui_elems[4], iTween.Hash("x", 0, "time", 1, "islocal", true));
-				Debug.Log("Вам необходимо собрать " + uplevel);
+				Debug.Log("Вам необходимо собрать " + required_coins);
 			}
 		}
 		else
@@ -520,7 +520,7 @@ public class GameController : Listener
 		}
 	}
 
-	public void StartGame(Level level, bool withotBack = false)
+	public void StartGame(Level level, bool withoutBack = false)
 	{
 		this.level = level;
 		levelLabel.text = level.number.ToString();
@@ -559,7 +559,7 @@ public class GameController : Listener
 
 		AdmobController.instance.ShowBanner();
 
-		if (!withotBack && level.number != -20)
+		if (!withoutBack && level.number != -20)
 		{
 			Invoke("ShowBack", 1f);
 			step_counter_label.transform.localPosition = new Vector3(0, 1, 0);
@@ -605,7 +605,7 @@ public class GameController : Listener
 		}
 	}
 
-	void Loosing()
+	void Losing()
 	{
 		Debug.Log("Loosing");
 		GUIController.instance.Failure(false);
@@ -652,14 +652,14 @@ public class GameController : Listener
 			MyAnalitics.instance.StepsSendVictory(level.number, steps_now);
 			string list = DataBase.instance.Get("Level" + current_level);
 			System.Text.StringBuilder sb = new System.Text.StringBuilder(list);
-			short achive_stars = AchieveStars(steps_available, steps_now);
+			short achieved_stars = AchieveStars(steps_available, steps_now);
 			// Winning sets the state to 2. Stars only ever go up, so replaying a level with a
 			// worse result keeps the stored best.
 			sb[0] = '2';
 			short db_stars = short.Parse(sb[2].ToString());
-			if (achive_stars > db_stars)
+			if (achieved_stars > db_stars)
 			{
-				sb[2] = char.Parse(achive_stars.ToString());
+				sb[2] = char.Parse(achieved_stars.ToString());
 			}
 			bool task = false;
 			if (level.bonus == "steps")
@@ -742,9 +742,9 @@ public class GameController : Listener
 			}
 
 			if (current_level % 5 != 0)
-				WaitForBonus(achive_stars, task, steps_now, achieveCoin);
+				WaitForBonus(achieved_stars, task, steps_now, achieveCoin);
 			else
-				StartCoroutine(FinalAnimation(current_level, achive_stars, task, steps_now, achieveCoin));
+				StartCoroutine(FinalAnimation(current_level, achieved_stars, task, steps_now, achieveCoin));
 
 			if (achieveCoin && task)
 			{
@@ -754,7 +754,7 @@ public class GameController : Listener
 
 		if (game_type == GameType.free_game)
 		{
-			GUIController.instance.SuccessAdditionalModes((short)(steps_now), GameType.free_game);
+			GUIController.instance.SuccessAdditionalModes(steps_now, GameType.free_game);
 			GameSounds.instance.Success();
 			MyAnalitics.instance.StepsSendVictory(level.number, steps_now);
 		}
@@ -791,7 +791,7 @@ public class GameController : Listener
 			{
 				Achievements.instance.Report(AchievementType.Bestofthebest);
 			}
-				RegenerateFieldForMovies();
+				RegenerateFieldForMoves();
 		}
 
 		int bonusCount = 0;
@@ -814,7 +814,7 @@ public class GameController : Listener
 		Debug.Log("Victoty");
 	}
 
-	void RegenerateFieldForMovies()
+	void RegenerateFieldForMoves()
 	{
 		// In the timed mode the run ends once steps_now equals steps_available. Otherwise the old
 		// board slides off and a new one is drawn.

@@ -14,7 +14,7 @@ public class LevelEditor : Listener
 
 	private XmlDocument xmlDocument = new XmlDocument();
 
-	private Mode game_mod;
+	private Mode game_mode;
 
 	public string this_level;
 
@@ -44,7 +44,6 @@ public class LevelEditor : Listener
 	private string str_size_j;
 	private string str_steps;
 	private string str_bonus_steps;
-	private static Dictionary<string, int> nx;
 
 	public ColorPicker	picker;
 
@@ -62,8 +61,8 @@ public class LevelEditor : Listener
 	/// prefabs with the same name stop Start before the first level loads.
 	/// </summary>
 	void Start () {
-		foreach (var key in Prefabs) {
-			dictPrefabs.Add (key.name, key);
+		foreach (var prefab in Prefabs) {
+			dictPrefabs.Add (prefab.name, prefab);
 		}
 
 		LoadLevel (level_index);
@@ -72,10 +71,10 @@ public class LevelEditor : Listener
 		choosed.Add (pix);
 		// The marker is added as a component on the cell itself, which is why removal looks it up
 		// with GetComponent instead of searching children.
-		var child = pix.gameObject.AddComponent<tk2dSprite>();
-		child.Collection = sprite_collection;
-		child.SetSprite ("star0");
-		child.scale = new Vector3 (0.1f, 0.1f, 1);
+		var marker = pix.gameObject.AddComponent<tk2dSprite>();
+		marker.Collection = sprite_collection;
+		marker.SetSprite ("star0");
+		marker.scale = new Vector3 (0.1f, 0.1f, 1);
 
 
 	}
@@ -99,7 +98,7 @@ public class LevelEditor : Listener
 		ready_color = color;
 	}
 
-	public void ColorFuckingObject()
+	public void ColorChosenCells()
 	{
 		foreach (var cell in choosed) {
 			cell.info.start_color = ready_color;
@@ -154,10 +153,10 @@ public class LevelEditor : Listener
 			if(GUI.Button (new Rect (10, 10, 50, 30), "Save")){
 				SaveLevel (this_level);
 			}
-			if (GUI.Button (new Rect (70, 10, 50, 20), "cub")) {game_mod = Mode.cubic; Rebuild ();}
-			if (GUI.Button (new Rect (120, 10, 50, 20), "cir")){ game_mod = Mode.circle; Rebuild ();}
-			if (GUI.Button (new Rect (220, 10, 50, 20), "rhom")) {game_mod = Mode.rhomb;Rebuild ();}
-			if (GUI.Button (new Rect (170, 10, 50, 20), "hex")) {game_mod = Mode.hexagon;Rebuild ();}
+			if (GUI.Button (new Rect (70, 10, 50, 20), "cub")) {game_mode = Mode.cubic; Rebuild ();}
+			if (GUI.Button (new Rect (120, 10, 50, 20), "cir")){ game_mode = Mode.circle; Rebuild ();}
+			if (GUI.Button (new Rect (220, 10, 50, 20), "rhom")) {game_mode = Mode.rhomb;Rebuild ();}
+			if (GUI.Button (new Rect (170, 10, 50, 20), "hex")) {game_mode = Mode.hexagon;Rebuild ();}
 			// Marking and recolouring are offered only when the current level number is a multiple
 			// of 5, the same rule under which colours are saved and loaded.
 			if(int.Parse(this_level) % 5 == 0){
@@ -165,7 +164,7 @@ public class LevelEditor : Listener
 					ClearChoosed ();
 				}
 				if (choosed.Count>0 && GUI.Button (new Rect (280, 40, 50, 20), "COLOR")) {
-					ColorFuckingObject ();
+					ColorChosenCells ();
 				}
 			}
 			if (GUI.Button (new Rect (90, Screen.height - 20, 40, 20), "Set")){ Rebuild ();}
@@ -209,16 +208,16 @@ public class LevelEditor : Listener
 		xmlDocument.DocumentElement.AppendChild(newLevel);
 		newLevel.AppendChild(itemSettings);
 
-		XmlAttribute attribute_1 = xmlDocument.CreateAttribute("Size_i");
+		XmlAttribute attributeSize_i = xmlDocument.CreateAttribute("Size_i");
 		XmlNode itemSize_i = xmlDocument.CreateElement("Size_i");
-		attribute_1.InnerText = size_i.ToString ();
-		itemSize_i.Attributes.Append(attribute_1);
+		attributeSize_i.InnerText = size_i.ToString ();
+		itemSize_i.Attributes.Append(attributeSize_i);
 		itemSettings.AppendChild(itemSize_i);
 		
-		XmlAttribute attribute_2 = xmlDocument.CreateAttribute("Size_j");
+		XmlAttribute attributeSize_j = xmlDocument.CreateAttribute("Size_j");
 		XmlNode itemSize_j = xmlDocument.CreateElement("Size_j");
-		attribute_2.InnerText = size_j.ToString ();
-		itemSize_j.Attributes.Append(attribute_2);
+		attributeSize_j.InnerText = size_j.ToString ();
+		itemSize_j.Attributes.Append(attributeSize_j);
 		itemSettings.AppendChild(itemSize_j);
 
 		XmlAttribute attributeBonus = xmlDocument.CreateAttribute("Bonus");
@@ -227,27 +226,27 @@ public class LevelEditor : Listener
 		itemBonus.Attributes.Append(attributeBonus);
 		itemSettings.AppendChild(itemBonus);
 
-		XmlAttribute attribute_task_steps = xmlDocument.CreateAttribute("Steps");
+		XmlAttribute attributeSteps = xmlDocument.CreateAttribute("Steps");
 		XmlNode itemSteps = xmlDocument.CreateElement("Steps");
-		attribute_task_steps.InnerText = steps.ToString ();
-		itemSteps.Attributes.Append(attribute_task_steps);
+		attributeSteps.InnerText = steps.ToString ();
+		itemSteps.Attributes.Append(attributeSteps);
 		itemSettings.AppendChild(itemSteps);
 
-		XmlAttribute attribute_3 = xmlDocument.CreateAttribute("Mode");
-		XmlNode itemMod = xmlDocument.CreateElement("Mode");
-		attribute_3.InnerText = game_mod.ToString ();
-		itemMod.Attributes.Append(attribute_3);
-		itemSettings.AppendChild(itemMod);
+		XmlAttribute attributeMode = xmlDocument.CreateAttribute("Mode");
+		XmlNode itemMode = xmlDocument.CreateElement("Mode");
+		attributeMode.InnerText = game_mode.ToString ();
+		itemMode.Attributes.Append(attributeMode);
+		itemSettings.AppendChild(itemMode);
 
 		XmlNode itemObjects = xmlDocument.CreateElement("Objects");
 		xmlDocument.DocumentElement.AppendChild(newLevel);
 		newLevel.AppendChild(itemObjects);
 
 		foreach (Transform child in level_parent) {
-			Pixel temp = child.gameObject.GetComponent<Pixel> ();
-			// i and j are cast to byte, so grid indices above 255 would wrap; the two-character
+			Pixel pixel = child.gameObject.GetComponent<Pixel> ();
+			// i and j are bytes, so grid indices above 255 would wrap; the two-character
 			// size fields keep them below 100.
-			SaveElementToXml (temp.gameObject.tag, (byte)temp.i, (byte)temp.j, temp.info.active,temp.info.start,temp.info.start_color, itemObjects, xmlDocument);
+			SaveElementToXml (pixel.gameObject.tag, pixel.i, pixel.j, pixel.info.active,pixel.info.start,pixel.info.start_color, itemObjects, xmlDocument);
 		}
 		xmlDocument.Save(path_xml);
 	}
@@ -349,8 +348,8 @@ public class LevelEditor : Listener
 										bonus = itemChild.Attributes.GetNamedItem ("Bonus").Value;
 										break;
 									case "Mode":
-										string val_2 = itemChild.Attributes.GetNamedItem ("Mode").Value;
-										game_mod = (Mode)System.Enum.Parse (typeof(Mode), val_2, true);
+										string val = itemChild.Attributes.GetNamedItem ("Mode").Value;
+										game_mode = (Mode)System.Enum.Parse (typeof(Mode), val, true);
 										break;
 									}
 								}
@@ -368,7 +367,7 @@ public class LevelEditor : Listener
 				// The task target is two fewer than the stored steps, for example 20 steps gives a
 				// task of 18.
 				level.task_steps = (short)(short.Parse (steps) - 2);
-				level.game_mode = game_mod;
+				level.game_mode = game_mode;
 
 				Board.instance.DrawBoard (level);
 
@@ -426,7 +425,7 @@ public class LevelEditor : Listener
 		Level level = new Level ();
 		level.size_i = byte.Parse (size_i);
 		level.size_j = byte.Parse (size_j);
-		level.game_mode =game_mod;
+		level.game_mode =game_mode;
 		level.number = int.Parse (_number);
 		for (byte i = 0; i < level.size_i; i++) {
 			for (byte j = 0; j < level.size_j; j++) {

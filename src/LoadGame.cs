@@ -20,9 +20,8 @@ public class LoadGame : Listener
 	private short task_steps = 10;
 	private   string bonus = "color";
 
-	private Mode game_mod;
+	private Mode game_mode;
 	private   XmlDocument xmlDocument = new XmlDocument(); 
-	private static Dictionary<string, int> ny;
 
 	public override void Awake(){
 		base.Awake();
@@ -104,7 +103,7 @@ public class LoadGame : Listener
 									break;
 								case "Mode":
 									string val = itemChild.Attributes.GetNamedItem ("Mode").Value;
-									game_mod = (Mode)System.Enum.Parse (typeof(Mode), val, true);
+									game_mode = (Mode)System.Enum.Parse (typeof(Mode), val, true);
 									break;
 								}
 							}
@@ -119,7 +118,7 @@ public class LoadGame : Listener
 			level.size_i = size_i;
 			level.size_j = size_j;
 			level.steps = steps;
-			level.game_mode = game_mod;
+			level.game_mode = game_mode;
 			level.bonus = bonus;
 			// Derived from steps in the same way as the editor, which leaves the parsed BonusSteps
 			// unused here.
@@ -166,8 +165,8 @@ public class LoadGame : Listener
 		level.bonus = "Color";
 		level.game_type = GameType.Adventure;
 		level.matrix[0,0] = new Info ();
-		for (int i = 0; i < 4; i++) {
-			for (int j = 0; j < 4; j++) {
+		for (int i = 0; i < level.size_i; i++) {
+			for (int j = 0; j < level.size_j; j++) {
 				level.matrix [i, j] = new Info ();
 			}
 		}
@@ -213,15 +212,15 @@ public class LoadGame : Listener
 		switch (lvl) {
 		// The size and mode fields are reused, so a number outside -1 to -4 keeps the values from
 		// the previous board.
-		case -1:size_i=(byte)12;size_j=(byte)12;;steps = 20; game_mod = Mode.cubic;break;
-		case -2:size_i=(byte)12;size_j=(byte)12;;steps = 11; game_mod = Mode.circle;break;
-		case -3:size_i = 13; size_j = 15; steps = 18; game_mod = Mode.hexagon;break;
-		case -4:size_i = 8; size_j = 15; steps = 19; game_mod = Mode.rhomb;break;
+		case -1:size_i=12;size_j=12;;steps = 20; game_mode = Mode.cubic;break;
+		case -2:size_i=12;size_j=12;;steps = 11; game_mode = Mode.circle;break;
+		case -3:size_i = 13; size_j = 15; steps = 18; game_mode = Mode.hexagon;break;
+		case -4:size_i = 8; size_j = 15; steps = 19; game_mode = Mode.rhomb;break;
 		};
 		level.size_i = size_i;
 		level.size_j = size_j;
 		level.steps = steps;
-		level.game_mode = game_mod;
+		level.game_mode = game_mode;
 		level.game_type = GameType.free_game;
 		level.number = lvl;
 		for (int i = 0; i < size_i; i++) {
@@ -238,19 +237,19 @@ public class LoadGame : Listener
 		Level level = new Level ();
 		level.number = lvl;
 		switch (lvl) {
-		case -5:size_i=(byte)9;size_j=(byte)9; game_mod = Mode.cubic;break;
-		case -6:size_i=(byte)9;size_j=(byte)9; game_mod = Mode.circle;break;
-		case -7:size_i = 7; size_j = 9;  game_mod = Mode.hexagon;break;
-		case -8:size_i = 6; size_j = 11;  game_mod = Mode.rhomb;break;
+		case -5:size_i=9;size_j=9; game_mode = Mode.cubic;break;
+		case -6:size_i=9;size_j=9; game_mode = Mode.circle;break;
+		case -7:size_i = 7; size_j = 9;  game_mode = Mode.hexagon;break;
+		case -8:size_i = 6; size_j = 11;  game_mode = Mode.rhomb;break;
 
-		case -9:size_i=(byte)9;size_j=(byte)9; game_mod = Mode.cubic;break;
-		case -10:size_i=(byte)9;size_j=(byte)9; game_mod = Mode.circle;break;
-		case -11:size_i = 7; size_j = 9; game_mod = Mode.hexagon;break;
-		case -12:size_i = 6; size_j = 11; game_mod = Mode.rhomb;break;
+		case -9:size_i=9;size_j=9; game_mode = Mode.cubic;break;
+		case -10:size_i=9;size_j=9; game_mode = Mode.circle;break;
+		case -11:size_i = 7; size_j = 9; game_mode = Mode.hexagon;break;
+		case -12:size_i = 6; size_j = 11; game_mode = Mode.rhomb;break;
 		};
 		level.size_i = size_i;
 		level.size_j = size_j;
-		level.game_mode =game_mod;
+		level.game_mode =game_mode;
 		// Numbers -5 to -8 play against the bot, while -9 to -12 repeat the same layouts for two
 		// human players.
 		if(lvl > -9)

@@ -24,17 +24,17 @@ public class PixelSize : MonoBehaviour {
 
         Vector3 center = target.GetComponent<Renderer>().bounds.center;
         // Holds the full size, not half extents, which is why every offset below is halved.
-        Vector3 extents = target.GetComponent<Renderer>().bounds.size;
+        Vector3 size = target.GetComponent<Renderer>().bounds.size;
         
         Vector3[] p = new Vector3[8];
-        p[0] = cam.WorldToScreenPoint(new Vector3(center.x - extents.x / 2, center.y + extents.y / 2, center.z + extents.z / 2));
-        p[1] = cam.WorldToScreenPoint(new Vector3(center.x + extents.x / 2, center.y + extents.y / 2, center.z + extents.z / 2));
-        p[2] = cam.WorldToScreenPoint(new Vector3(center.x - extents.x / 2, center.y - extents.y / 2, center.z + extents.z / 2));
-        p[3] = cam.WorldToScreenPoint(new Vector3(center.x + extents.x / 2, center.y - extents.y / 2, center.z + extents.z / 2));
-        p[4] = cam.WorldToScreenPoint(new Vector3(center.x - extents.x / 2, center.y + extents.y / 2, center.z - extents.z / 2));
-        p[5] = cam.WorldToScreenPoint(new Vector3(center.x + extents.x / 2, center.y + extents.y / 2, center.z - extents.z / 2));
-        p[6] = cam.WorldToScreenPoint(new Vector3(center.x - extents.x / 2, center.y - extents.y / 2, center.z - extents.z / 2));
-        p[7] = cam.WorldToScreenPoint(new Vector3(center.x + extents.x / 2, center.y - extents.y / 2, center.z - extents.z / 2));
+        p[0] = cam.WorldToScreenPoint(new Vector3(center.x - size.x / 2, center.y + size.y / 2, center.z + size.z / 2));
+        p[1] = cam.WorldToScreenPoint(new Vector3(center.x + size.x / 2, center.y + size.y / 2, center.z + size.z / 2));
+        p[2] = cam.WorldToScreenPoint(new Vector3(center.x - size.x / 2, center.y - size.y / 2, center.z + size.z / 2));
+        p[3] = cam.WorldToScreenPoint(new Vector3(center.x + size.x / 2, center.y - size.y / 2, center.z + size.z / 2));
+        p[4] = cam.WorldToScreenPoint(new Vector3(center.x - size.x / 2, center.y + size.y / 2, center.z - size.z / 2));
+        p[5] = cam.WorldToScreenPoint(new Vector3(center.x + size.x / 2, center.y + size.y / 2, center.z - size.z / 2));
+        p[6] = cam.WorldToScreenPoint(new Vector3(center.x - size.x / 2, center.y - size.y / 2, center.z - size.z / 2));
+        p[7] = cam.WorldToScreenPoint(new Vector3(center.x + size.x / 2, center.y - size.y / 2, center.z - size.z / 2));
         
         //enter project-specific max and min values
         float minX , maxX, minY, maxY;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class StartPixel : MonoBehaviour
 {
-    byte i;
+    byte color_id;
     GameObject sprite;
 
     void Start()
@@ -16,11 +16,11 @@ public class StartPixel : MonoBehaviour
 
     void Tween()
     {
-        if (i < 5)
-            i++;
+        if (color_id < 5)
+            color_id++;
         else
-            i = 0;
-        iTween.ColorTo(sprite, iTween.Hash("color", Colors.instance.colors[Colors.instance.ColorById(i)], "time", 0.2f, "oncompletetarget", this.gameObject, "oncomplete", "Tween"));
+            color_id = 0;
+        iTween.ColorTo(sprite, iTween.Hash("color", Colors.instance.colors[Colors.instance.ColorById(color_id)], "time", 0.2f, "oncompletetarget", this.gameObject, "oncomplete", "Tween"));
     }
 
     public void Stop()

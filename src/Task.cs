@@ -29,7 +29,7 @@ public class Task : MonoBehaviour {
 			else if (level.bonus == "color")
             {
                 string text = LocalizationText.GetText("task_color");
-                label.text = text.Replace("@", TempLocal(level.victory_color));
+                label.text = text.Replace("@", LocalizedColorName(level.victory_color));
             }
             else if (level.bonus == "steps")
             {
@@ -40,7 +40,7 @@ public class Task : MonoBehaviour {
         iTween.MoveTo(task, iTween.Hash("x", 0, "y",0,  "time", 1.5f, "easetype", iTween.EaseType.easeInOutBack, "islocal", true));
     }
 
-    private string TempLocal(string key)
+    private string LocalizedColorName(string key)
     {
         switch (key)
         {
