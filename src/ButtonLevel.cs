@@ -61,40 +61,40 @@ public class ButtonLevel : Listener {
 			return;
 		}
 
-		string get = DataBase.instance.Get("Level" + text_mesh.text);
+		string level_state = DataBase.instance.Get("Level" + text_mesh.text);
 		// Every fifth level needs coins to unlock. Level n needs n-1 coins, for example 19 coins
 		// for level 20.
-		if(get[0] == '1' || get[0] == '2') {
+		if(level_state[0] == '1' || level_state[0] == '2') {
 			
 			if(n % 5 == 0) {
 				int k = n/5;
-				int m = (k * 5) - 1;
+				int required_coins = (k * 5) - 1;
 				int coins = int.Parse(DataBase.instance.Get("Coins"));
-				if(coins >= m) {
+				if(coins >= required_coins) {
 					LoadLevel(n);
 				}
 				else {
 					GameSounds.instance.Click();
-					GUIController.instance.OpenBonusWindow(coins.ToString() + "/" + m.ToString(), n+1);
-					Debug.Log("Вам необходимо собрать " + m.ToString());
+					GUIController.instance.OpenBonusWindow(coins.ToString() + "/" + required_coins.ToString(), n+1);
+					Debug.Log("Вам необходимо собрать " + required_coins.ToString());
 				}
 			}
 			else {
 				LoadLevel(n);
 			}
 		}
-		else if(get[0] == '3') { //Если пройден
+		else if(level_state[0] == '3') { //Если пройден
 			
 			int k = n/5;
-			int m = (k * 5) - 1;
+			int required_coins = (k * 5) - 1;
 			int coins = int.Parse(DataBase.instance.Get("Coins"));
-			if(coins >= m || n % 5 != 0) {
+			if(coins >= required_coins || n % 5 != 0) {
 				LoadLevel(n);
 			}
 			else {
 				GameSounds.instance.Click();
-				GUIController.instance.OpenBonusWindow(coins.ToString() + "/" + m.ToString(), n+1);
-				Debug.Log("Вам необходимо собрать " + m.ToString());
+				GUIController.instance.OpenBonusWindow(coins.ToString() + "/" + required_coins.ToString(), n+1);
+				Debug.Log("Вам необходимо собрать " + required_coins.ToString());
 			}
 			
 		}

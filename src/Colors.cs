@@ -14,8 +14,6 @@ public class Colors : MonoBehaviour
 
     public Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
-    static Dictionary<string, int> nn;
-
     public byte RandomValue()
     {
         // Range with int arguments excludes the upper bound, so this returns 0–5. It only yields
@@ -59,9 +57,9 @@ public class Colors : MonoBehaviour
     /// Unknown names return 0, which is Yellow. An unknown name therefore does not survive a round
     /// trip through ColorById.
     /// </summary>
-    public byte IdByColor(string id)
+    public byte IdByColor(string color)
     {
-        switch (id)
+        switch (color)
         {
             case "Yellow":
                 return 0;

@@ -139,7 +139,7 @@ public class FingerTutorial : Listener {
 	}
 
 	
-	public void HideFinder() {
+	public void HideFinger() {
 		iTween.Stop( gameObject ); 
 		
 		iTween.ValueTo(sprite.gameObject, iTween.Hash(
@@ -163,11 +163,9 @@ public class FingerTutorial : Listener {
 	/// </summary>
 	void OnColor( float val ) {
 		Color c0;
-		Color c1;
 		c0 = Colors.instance.colors[ Colors.instance.ColorById(5) ];
 		sprite.color = c0;
-		c1 = c0;
-		sprite.color = new Color( c1.r, c1.g, c1.b, val );
+		sprite.color = new Color( c0.r, c0.g, c0.b, val );
 	}
 
 }

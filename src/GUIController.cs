@@ -199,7 +199,7 @@ public class GUIController : Listener
 		
 		// Empties the queue of colours held out of the bar so that a new match starts with none
 		// pending.
-		qu.Clear();
+		held_colors.Clear();
 		
 		first_step = true;
 		second_player_first_step = false;
@@ -231,7 +231,7 @@ public class GUIController : Listener
 	/// In battle, holds the colours taken out of the bar. Each turn the oldest one is dequeued and
 	/// returned, so a player's colour comes back only after the opponent has moved.
 	/// </summary>
-	private Queue<byte> qu = new Queue<byte>();
+	private Queue<byte> held_colors = new Queue<byte>();
 
 	/// <summary>
 	/// Handles a colour press. Returns early if GameController rejects the move. The bar then
@@ -249,7 +249,7 @@ public class GUIController : Listener
 		if(first_step)
 		{
 			need_color = id;
-			qu.Enqueue(id);
+			held_colors.Enqueue(id);
 			
 			first_step = false;
 			
@@ -283,11 +283,11 @@ public class GUIController : Listener
 		else if(level.game_type == GameType.player_pvp || level.game_type == GameType.bot_pvp)
 		{
 			// The second player's opening move removes one more colour, so the bar goes from 5
-			// buttons to 4, and both taken colours now sit in qu.
+			// buttons to 4, and both taken colours now sit in held_colors.
 			if(second_player_first_step)
 			{
 				need_color_2 = id;
-				qu.Enqueue(id);
+				held_colors.Enqueue(id);
 				
 				second_player_first_step = false;
 				
@@ -319,8 +319,8 @@ public class GUIController : Listener
 			{
 				// The oldest held colour returns to the bar and the one just pressed is held
 				// instead.
-				need_color = qu.Dequeue();
-				qu.Enqueue(id);
+				need_color = held_colors.Dequeue();
+				held_colors.Enqueue(id);
 				
 				byte current_id;
 				for(current_id = 0; current_id < 4; current_id++)
@@ -576,31 +576,31 @@ public class GUIController : Listener
 		color_buttons_array[index].id = id;
 		color_buttons_array[index].button = cb;
 		
-		float tmp = index == 0 ? -4 : 4;
+		float start_x = index == 0 ? -4 : 4;
 		
 		switch(index)
 		{
 		case 0:
-			tmp = -4f;
+			start_x = -4f;
 			break;
 		case 2:
-			tmp = color_button_position[2].x;
+			start_x = color_button_position[2].x;
 			break;
 		case 4:
-			tmp = 4f;
+			start_x = 4f;
 			break;
 		case 3:
-			tmp = 4f;
+			start_x = 4f;
 			break;
 		}
 		
 		if(!pvp)
 		{
-			pixel.transform.localPosition = new Vector3(tmp, 0, 10);
+			pixel.transform.localPosition = new Vector3(start_x, 0, 10);
 		} 
 		else 
 		{
-			pixel.transform.localPosition = new Vector3(tmp, 0, 10);
+			pixel.transform.localPosition = new Vector3(start_x, 0, 10);
 		}
 		
 		if(index == 2)
@@ -698,13 +698,13 @@ public class GUIController : Listener
 	/// name. It binds the callback that runs when the button is pressed, then points the finger at
 	/// it.
 	/// </summary>
-	void Move(string color, System.Action method)
+	void Move(string color, System.Action on_press)
 	{
 		var t = color_buttons.GetChild(0);
 		
 		t = color_buttons.FindChild(color);
 		
-		t.GetComponent<ColorButton>().SetId(Colors.instance.IdByColor(color), method);
+		t.GetComponent<ColorButton>().SetId(Colors.instance.IdByColor(color), on_press);
 		
 		finger.MoveToAndFinger(new Vector2(t.position.x + 0.08f, t.position.y - 0.6f), new Vector2(t.position.x + 0.08f, t.position.y - 0.8f), 0f, 0f, 0.4f);
 	}
@@ -804,7 +804,7 @@ public class GUIController : Listener
 	/// </summary>
 	void Yellow2()
 	{
-		finger.HideFinder();
+		finger.HideFinger();
 		StartCoroutine(LoadGame.instance.Load(1, false));
 		
 		iTween.MoveTo(tutWindow, iTween.Hash("y", -6f, "time", 3, "islocal", true));
@@ -853,7 +853,7 @@ public class GUIController : Listener
 	
 	public void BlueClicked()
 	{
-		finger.HideFinder();
+		finger.HideFinger();
 		StartCoroutine(LoadGame.instance.Load(1, false));
 	}
 	
@@ -1932,18 +1932,18 @@ public class GUIController : Listener
 			steps_label.text = "0";
 			MyAnalitics.instance.StepsSendVictory(-21, steps);
 			
-			string gg = GetHighScores();
+			string best_score = GetHighScores();
 			
-			int num = int.Parse(gg);
+			int num = int.Parse(best_score);
 			
 			if(steps > num)
 			{
-				gg = steps.ToString();
-				DataBase.instance.Set("timeModeStats", gg.ToString());
+				best_score = steps.ToString();
+				DataBase.instance.Set("timeModeStats", best_score);
 			}
 			
 			string high = LocalizationText.GetText("highscore");
-			high = high.Replace("@", gg);
+			high = high.Replace("@", best_score);
 			
 			string painted = LocalizationText.GetText("painted");
 			painted = painted.Replace("@", steps.ToString());

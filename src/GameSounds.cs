@@ -139,27 +139,27 @@ public class GameSounds : Listener {
 
 //   Standart Methods //
     
-    public void Play(AudioClip audio, float volume)
+    public void Play(AudioClip clip, float volume)
     {
 		// When "Sound" is not "True", no object is created and nothing plays.
 		if (DataBase.instance.Get ("Sound").Equals ("True")) {
 			GameObject temp = new GameObject();
 			temp.transform.parent = parent.transform;
 			// StopSound finds playing sounds by this name, so it must equal the clip name.
-			temp.name = audio.name;
+			temp.name = clip.name;
 			SoundScript script = temp.AddComponent<SoundScript>();
-			script.Play(audio, volume, false);
+			script.Play(clip, volume, false);
 		}
     }
 
-    private void PlayLooped(AudioClip audio, float volume)
+    private void PlayLooped(AudioClip clip, float volume)
     {
 		if (DataBase.instance.Get ("Sound").Equals ("True")) {
 			GameObject temp = new GameObject();
 			temp.transform.parent = parent.transform;
-			temp.name = audio.name;
+			temp.name = clip.name;
 			SoundScript script = temp.AddComponent<SoundScript>();
-			script.Play(audio, volume, true);
+			script.Play(clip, volume, true);
 		}
     }
 
@@ -201,17 +201,17 @@ public class GameSounds : Listener {
     }
 
 
-    public void StopSound(Sound_style style, AudioClip _audio)
+    public void StopSound(Sound_style style, AudioClip clip)
     {
-        GameObject temp = null;
+        GameObject sound_parent = null;
 
         switch(style)
         {
             case Sound_style.normal_parent:
-                temp = parent;
+                sound_parent = parent;
                 break;
             case Sound_style.protected_parent:
-                temp = protected_parent;
+                sound_parent = protected_parent;
                 break;
             default:
                 Debug.Log("StopSound fail");
@@ -220,11 +220,11 @@ public class GameSounds : Listener {
 
         // Every child whose name matches is removed, so duplicates of one clip all stop. Destroy
         // takes effect after the frame, so childCount and the indices stay stable inside the loop.
-        for (int i = 0; i < temp.transform.childCount; i++)
+        for (int i = 0; i < sound_parent.transform.childCount; i++)
         {
-            if (temp.transform.GetChild(i).name.Equals(_audio.name))
+            if (sound_parent.transform.GetChild(i).name.Equals(clip.name))
             {
-                Destroy(temp.transform.GetChild(i).gameObject);
+                Destroy(sound_parent.transform.GetChild(i).gameObject);
             }
         }
     }

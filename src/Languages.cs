@@ -46,8 +46,8 @@ public class Languages : Listener {
         // and it is not saved here.
         if (!DataBase.instance.Has("Language"))
         {
-            string systemL = Application.systemLanguage.ToString();
-            switch(systemL)
+            string systemLanguage = Application.systemLanguage.ToString();
+            switch(systemLanguage)
             {
                 case "Russian":
                     language = "ru";
@@ -137,12 +137,12 @@ public class Languages : Listener {
         }
     }
 	/// <summary>
-	/// i is a step added to current_page, not a page index. Start passes 0 only to colour the
+	/// step is added to current_page, not a page index. Start passes 0 only to colour the
 	/// arrows for the first page.
 	/// </summary>
-	private void SetCurrentPage(int i)
+	private void SetCurrentPage(int step)
 	{
-		current_page +=i;
+		current_page +=step;
 		// On page 0 only the left arrow is set and on the last page only the right one. The other
 		// arrow keeps its previous colour.
 		if(current_page == 0)

@@ -57,9 +57,9 @@ public class ScrollLevelController : Listener
     /// With 25 per page: level 10 gives page 1, level 30 gives 1.2 then page 2, and level 50 gives
     /// 2.0 then page 2.
     /// </summary>
-    void Set(int _level)
+    void Set(int level)
     {
-        page = _level / levels_on_page;
+        page = level / levels_on_page;
 
         if (page <= 1) // Если меньше единицы то взять  единицу
         {
@@ -69,7 +69,7 @@ public class ScrollLevelController : Listener
         {
             page = pages;
         }
-        else if (_level % levels_on_page == 0) // Если остаток = 0, то страница = странице
+        else if (level % levels_on_page == 0) // Если остаток = 0, то страница = странице
         {
             page = (int)page;
         }

@@ -100,7 +100,7 @@ public class ScrollLevels : Listener
     {
         if (Input.GetMouseButtonDown(0))
         {
-            positionTouchLast = positionTouchStart = (Vector2)main_camera.ScreenToWorldPoint((Vector3)Input.mousePosition);
+            positionTouchLast = positionTouchStart = (Vector2)main_camera.ScreenToWorldPoint(Input.mousePosition);
             positionCurrent = positionNew = transform.localPosition;
 
             timeTouch = 0;
@@ -164,7 +164,7 @@ public class ScrollLevels : Listener
         {
             if (flagCorrect) // Если гекущий мультитач
             {
-                positionTouchLast = positionTouchStart = (Vector2)main_camera.ScreenToWorldPoint((Vector3)Input.mousePosition);
+                positionTouchLast = positionTouchStart = (Vector2)main_camera.ScreenToWorldPoint(Input.mousePosition);
                 positionCurrent = positionNew = transform.localPosition;
 
                 timeTouch = 0;
@@ -177,7 +177,7 @@ public class ScrollLevels : Listener
             //Определяем направление свайпа, чтоб определить какую кривую подгружать.
             direction = ((new Vector2(positionTouchLast.x, 0)) - new Vector2(main_camera.ScreenToWorldPoint(Input.mousePosition).x, 0)).normalized;
 
-            positionTouchLast = (Vector2)main_camera.ScreenToWorldPoint((Vector3)Input.mousePosition);
+            positionTouchLast = (Vector2)main_camera.ScreenToWorldPoint(Input.mousePosition);
 
             //переменная, считаем сколько ведём палец у экрана
             if (Mathf.Abs(transform.localPosition.x - positionNew.x) > .2f)
