@@ -110,7 +110,7 @@ public class Achievements : MonoBehaviour
 
         foreach (XmlNode node in mainNode)
         {
-            string achivementID = node.Name;
+            string achievementId = node.Name;
 
             foreach (XmlNode nodePlatform in node)
             {
@@ -119,7 +119,7 @@ public class Achievements : MonoBehaviour
                 // twice.
                 if (nodePlatform.Name.Equals(platform.ToString()))
                 {
-                    ids.Add(achivementID, nodePlatform.Attributes["id"].Value);
+                    ids.Add(achievementId, nodePlatform.Attributes["id"].Value);
 
                     print(nodePlatform.Attributes["id"].Value);
                 }
@@ -217,7 +217,7 @@ public class Achievements : MonoBehaviour
         // existing save, so CheckExist skips them.
         foreach (KeyValuePair<string, string> pair in ids)
         {
-            xmlDocumentStatus.AttacheAttribube(ref parentNode, pair.Key, AchievementStatus.Close);
+            xmlDocumentStatus.AttachAttribute(ref parentNode, pair.Key, AchievementStatus.Close);
         }
 
         PlayerPrefs.SetString(this.GetType().ToString(), xmlDocumentStatus.OuterXml);

@@ -5,11 +5,11 @@ public class AdmobController : Listener
 	public static AdmobController instance{get; private set;}
 	
 	private GoogleMobileAdBanner banner;
-	private bool loaded;
+	private bool interstitialLoaded;
 	private bool bannerFailed;
 	public Shop shop;
-	private bool fail;
-	private string info = string.Empty;
+	private bool interstitialFailed;
+	private string eventLog = string.Empty;
 	public override void Awake()
 	{
 		base.Awake();
@@ -20,8 +20,8 @@ public class AdmobController : Listener
 		GoogleMobileAd.Init();
 		// Handlers are set after Init; an event raised before these assignments is not delivered
 		// here.
-		GoogleMobileAd.OnInterstitialLoaded = OnInterstisialsLoaded;
-		GoogleMobileAd.OnInterstitialClosed = OnInterstisialsClosed;
+		GoogleMobileAd.OnInterstitialLoaded = OnInterstitialLoaded;
+		GoogleMobileAd.OnInterstitialClosed = OnInterstitialClosed;
 		GoogleMobileAd.OnInterstitialFailedLoading = OnInterstitialFailedLoading;
 		CreateBanner();
 	}
@@ -41,29 +41,29 @@ public class AdmobController : Listener
 	private void OnInterstitialFailedLoading()
 	{
 		print("OnInterstitialFailedLoading");
-		loaded = false;
-		fail = true;
+		interstitialLoaded = false;
+		interstitialFailed = true;
 	}
 	private void OnBannerFailedLoading(GoogleMobileAdBanner b)
 	{
 		print("OnBannerFailedLoading");
 		bannerFailed = true;
-		info += " OnBannerFailedLoading";
+		eventLog += " OnBannerFailedLoading";
 	}
 	private void OnBannerLoaded(GoogleMobileAdBanner b)
 	{
 		print("OnBannerLoaded");
 		bannerFailed = false;
-		info += " OnBannerLoaded";
+		eventLog += " OnBannerLoaded";
 	}
 	public override void OnDestroy()
 	{
 		base.OnDestroy();
 	}
 	
-	private void OnInterstisialsLoaded()
+	private void OnInterstitialLoaded()
 	{
-		fail = false;
+		interstitialFailed = false;
 		// With start at 1 or more, the first interstitial to load is shown once at game start, if
 		// the player has made a first move and the game is not yet started.
 		if(AdController.instance.info.start >= 1 && !GUIController.instance.started && GUIController.instance.firstMove)
@@ -74,20 +74,20 @@ public class AdmobController : Listener
 			GoogleMobileAd.ShowInterstitialAd();
 		}
 		// Set even after the start-up show, so the same ad can be requested again by WithDelay.
-		loaded = true;
+		interstitialLoaded = true;
 	}
-	private void OnInterstisialsClosed()
+	private void OnInterstitialClosed()
 	{
 		// Requests the next interstitial as soon as one closes, so one is ready for the next show.
 		LoadNext();
-		info += " OnBannerClosed";
+		eventLog += " OnBannerClosed";
 	}
 	private void OnApplicationFocus(bool focusStatus) 
 	{
 		if(focusStatus && shop.show_ads)
 		{
 			// Retry a failed interstitial load when the app regains focus.
-			if(fail && GoogleMobileAd.IsInited)
+			if(interstitialFailed && GoogleMobileAd.IsInited)
 				LoadNext();
 			if(bannerFailed)
 			{
@@ -122,9 +122,9 @@ public class AdmobController : Listener
 		if(GameController.instance.current_level < 6 && GameController.instance.current_level > 0 || GameController.instance.current_level == -20)
 			return ;
 		Debug.Log("ADMOB");
-		if(loaded)
+		if(interstitialLoaded)
 		{
-			info += " Show";
+			eventLog += " Show";
 			GoogleMobileAd.ShowInterstitialAd();
 		}
 	}
@@ -155,7 +155,7 @@ public class AdmobController : Listener
 		}
 		catch{}
 	}
-	public void DeastroyAdmobBanner()
+	public void DestroyAdmobBanner()
 	{
 		if (banner != null)
 			banner.Hide();

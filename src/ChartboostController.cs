@@ -23,7 +23,7 @@ public class ChartboostController : MonoBehaviour
 
 
     public static ChartboostController instance { get; private set; }
-    private bool check;
+    private bool adColonyConfigured;
 
     public GameObject adcFix;
 
@@ -34,7 +34,7 @@ public class ChartboostController : MonoBehaviour
     /// <summary>
     /// One entry for each ready video. ShowButtons shows the buttons only when Count &gt; 0.
     /// </summary>
-    public Queue<Action> qu = new Queue<Action>();
+    public Queue<Action> videoQueue = new Queue<Action>();
 
 
     void OnEnable()
@@ -64,7 +64,7 @@ public class ChartboostController : MonoBehaviour
         // Set in Start, not Awake, so other scripts cannot use this from their own Awake.
         instance = this;
         Chartboost.cacheRewardedVideo(CBLocation.Default);
-        // Both calls fire one second after Start. StartCheck sets check, which keeps
+        // Both calls fire one second after Start. StartCheck sets adColonyConfigured, which keeps
         // OnApplicationFocus idle until AdColony is configured.
         Invoke("StartButton", 1f);
         Invoke("StartCheck", 1f);
@@ -75,7 +75,7 @@ public class ChartboostController : MonoBehaviour
 
         // A started AdColony video removes the banner, mutes game audio and raises the
         // input-blocking collider.
-        AdmobController.instance.DeastroyAdmobBanner();
+        AdmobController.instance.DestroyAdmobBanner();
         audioSource.mute = true;
         bigCollider.enabled = true;
     }
@@ -90,7 +90,7 @@ public class ChartboostController : MonoBehaviour
         // Only the zone configured here counts. Changes in any other zone are only logged.
         if (available && zoneId == zoneIdChanged)
         {
-            qu.Enqueue(new Action(AdColonyVideo));
+            videoQueue.Enqueue(new Action(AdColonyVideo));
             StartButton();
             Debug.Log("ADColony: HAVE");
         }
@@ -100,13 +100,13 @@ public class ChartboostController : MonoBehaviour
         }
     }
 
-    public void CillederShow()
+    public void ColliderShow()
     {
         audioSource.mute = true;
         bigCollider.enabled = true;
     }
 
-    public void CillederHide()
+    public void ColliderHide()
     {
         audioSource.mute = false;
         bigCollider.enabled = false;
@@ -133,7 +133,7 @@ public class ChartboostController : MonoBehaviour
         // If the zone has another video ready, queue it straight away so the buttons stay up.
         if (AdColony.IsV4VCAvailable(zoneId))
         {
-            qu.Enqueue(new Action(AdColonyVideo));
+            videoQueue.Enqueue(new Action(AdColonyVideo));
         }
     }
 
@@ -145,13 +145,13 @@ public class ChartboostController : MonoBehaviour
         AdColony.OnAdAvailabilityChange = OnAdAvailabilityChange;
         AdColony.OnV4VCResult = AdColonyShowed;
         AdColony.OnVideoFinishedWithInfo = OnAdcolonyFinish;
-        check = true;
+        adColonyConfigured = true;
     }
 
     void OnApplicationFocus(bool focusStatus)
     {
         // Before StartCheck has run, focus changes are ignored.
-        if (check && focusStatus)
+        if (adColonyConfigured && focusStatus)
         {
             StartButton();
         }
@@ -166,7 +166,7 @@ public class ChartboostController : MonoBehaviour
     {
         // Grants the coins and refreshes the buttons. Re-caching then lets didCacheRewardedVideo
         // queue the next Chartboost video.
-        Shop.instance.Add50();
+        Shop.instance.AddVideoReward();
         ShowButtons();
         Chartboost.cacheRewardedVideo(CBLocation.Default);
     }
@@ -175,9 +175,9 @@ public class ChartboostController : MonoBehaviour
     {
         // Shows at most one video per press. With an empty queue nothing plays, but the analytics
         // screen is still sent.
-        if (qu.Count > 0)
+        if (videoQueue.Count > 0)
         {
-            qu.Dequeue().Invoke();
+            videoQueue.Dequeue().Invoke();
         }
 
         MyAnalitics.instance.SendScreen("RewardedVideo");
@@ -226,7 +226,7 @@ public class ChartboostController : MonoBehaviour
         // Queue only if the cache really holds a video for this location.
         if (Chartboost.hasRewardedVideo(CBLocation.Default))
         {
-            qu.Enqueue(new Action(ShowChartboost));
+            videoQueue.Enqueue(new Action(ShowChartboost));
         }
     }
 
@@ -270,7 +270,7 @@ public class ChartboostController : MonoBehaviour
         iTween.Stop(mainCoinButton);
         iTween.Stop(looseButton);
 
-        if (qu.Count > 0)
+        if (videoQueue.Count > 0)
         {
             active = true;
         }

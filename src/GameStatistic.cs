@@ -33,12 +33,12 @@ public class GameStatistic : MonoBehaviour
         XmlNode oldNode = rootNode.SelectSingleNode("Level" + _levelNumber);
         if(oldNode != null) rootNode.RemoveChild(oldNode);
 
-        xmlDocument.AttacheNodeWithAttribute(ref rootNode, "Level" + _levelNumber, "mushrooms", _mushrooms);
+        xmlDocument.AttachNodeWithAttribute(ref rootNode, "Level" + _levelNumber, "mushrooms", _mushrooms);
         XmlNode node = rootNode.LastChild;
-        xmlDocument.AttacheAttribube(ref node, "time", _time.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        xmlDocument.AttacheAttribube(ref node, "score", _score);
-        xmlDocument.AttacheAttribube(ref node, "freeHeroes", _freeHeroes);
-        xmlDocument.AttacheAttribube(ref node, "countTwins", _countTwins);
+        xmlDocument.AttachAttribute(ref node, "time", _time.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        xmlDocument.AttachAttribute(ref node, "score", _score);
+        xmlDocument.AttachAttribute(ref node, "freeHeroes", _freeHeroes);
+        xmlDocument.AttachAttribute(ref node, "countTwins", _countTwins);
 
         PlayerPrefs.SetString("GameStatistic", xmlDocument.OuterXml);
     }

@@ -34,8 +34,8 @@ public class MyAnalitics : MonoBehaviour {
     public void StepsSendLose(int level, int restarts)
     {
         print("Send Losing");
-        GA.API.Design.NewEvent("Loose_level:" + ToTextConverter(level), (float)restarts);
-        google.LogEvent("Progess", "Loose_level" + ToTextConverter(level), restarts.ToString(), (long)restarts);
+        GA.API.Design.NewEvent("Loose_level:" + ToTextConverter(level), restarts);
+        google.LogEvent("Progess", "Loose_level" + ToTextConverter(level), restarts.ToString(), restarts);
     }
 
     public void SendGameComplited()

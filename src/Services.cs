@@ -3,9 +3,9 @@ using GooglePlayGames;
 
 public class Services : MonoBehaviour
 {
-    private bool logined;
+    private bool isLoggedIn;
 
-    string table1 = "YOUR_LEADERBOARD_ID"; // Global Ranking
+    string leaderboardId = "YOUR_LEADERBOARD_ID"; // Global Ranking
 
     bool success1 = false;
 
@@ -26,7 +26,7 @@ public class Services : MonoBehaviour
             if (!authenticated || !Social.localUser.authenticated)
                 NotLogin();
             else
-                Ligined();
+                LoggedIn();
         });
     }
 
@@ -34,13 +34,13 @@ public class Services : MonoBehaviour
 
     private void NotLogin()
     {
-        logined = false;
+        isLoggedIn = false;
         Debug.Log("NotLogin");
     }
 
-    void Ligined()
+    void LoggedIn()
     {
-        logined = true;
+        isLoggedIn = true;
         Debug.Log("Logined");
     }
 
@@ -52,9 +52,9 @@ public class Services : MonoBehaviour
         int score = int.Parse(DataBase.instance.Get("timeModeStats"));
         if (score > 0)
         {
-            Social.ReportScore(score, table1, (bool success1) =>
+            Social.ReportScore(score, leaderboardId, (bool success) =>
                 {
-                    if (success1)
+                    if (success)
                     {
                         MyAnalitics.instance.SendScreen("Leaderboards");
                         Social.ShowLeaderboardUI();

@@ -218,7 +218,7 @@ public class Shop : MonoBehaviour
 		Events.OnGoldCounters();
 	}
 
-	public void Add50()
+	public void AddVideoReward()
 	{
 		int gold = int.Parse(DataBase.instance.Get("Gold"));
 		gold += 75;

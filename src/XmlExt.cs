@@ -5,7 +5,7 @@ using System.Xml;
 internal static class XmlExt
 {
 	// ATTACHE AN ATTRIBUTE
-	public static void AttacheAttribube(this XmlDocument document, ref XmlNode node, string _attributeName, object _defaultValue)
+	public static void AttachAttribute(this XmlDocument document, ref XmlNode node, string _attributeName, object _defaultValue)
 	{
 		// The value is stored as its ToString() text, so a null _defaultValue throws.
 		XmlAttribute attribute = document.CreateAttribute(_attributeName);
@@ -14,12 +14,12 @@ internal static class XmlExt
 	}
 
 	// ATTACH A NEW NODE TO ROOT NODE
-	public static void AttacheNodeWithAttribute(this XmlDocument document, ref XmlNode rootNode,string _nodeName, string _attributeName, object _defaultValue)
+	public static void AttachNodeWithAttribute(this XmlDocument document, ref XmlNode rootNode,string _nodeName, string _attributeName, object _defaultValue)
 	{
 		// The new element gets one attribute and is appended last under rootNode. Neither ref
 		// argument is reassigned.
 		XmlNode node = document.CreateElement(_nodeName);
-		AttacheAttribube(document, ref node, _attributeName, _defaultValue);
+		AttachAttribute(document, ref node, _attributeName, _defaultValue);
 		rootNode.AppendChild(node);
 	}
 
@@ -53,10 +53,10 @@ internal static class XmlExt
 	}
 
 	// CHECK IS THE ATTRIBUTE EXISTS
-	public static bool CheckAttribute(this XmlDocument document, string _nodeName, string _attributename)
+	public static bool CheckAttribute(this XmlDocument document, string _nodeName, string _attributeName)
 	{
 		// _nodeName is the root element's own name or, as in SetValue, an XPath relative to it.
 		XmlNode node = document.DocumentElement.Name == _nodeName ? document.DocumentElement : document.DocumentElement.SelectSingleNode(_nodeName);
-		return node == null || node.Attributes[_attributename] == null ? false : true;
+		return node == null || node.Attributes[_attributeName] == null ? false : true;
 	}
 }
