@@ -1,4 +1,4 @@
-// Job 22, the level editor: the cell cycle and the Save / Load round trip of Levels.xml, which
+// The level editor: the cell cycle and the Save / Load round trip of Levels.xml, which
 // the editor keeps in the process working directory (a fresh temp folder per test).
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 2 and 3: the first launch (square intro, tutorial board, level 1) and the shape intros with
+// The first launch (square intro, tutorial board, level 1) and the shape intros with
 // their skips.
 using System.Linq;
 using UnityEngine;

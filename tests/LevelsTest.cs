@@ -1,4 +1,4 @@
-// Jobs 4, 5, 7 and 8: the level list, winning an adventure level, bonus levels and the end of the
+// The level list, winning an adventure level, bonus levels and the end of the
 // game, with the rules they rest on (neighbourhoods, stars, the save string, coins, pages).
 using System.Collections.Generic;
 using System.Linq;

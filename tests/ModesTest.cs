@@ -1,4 +1,4 @@
-// Jobs 9-12: free game in four shapes, battle against the bot, two-player duel, 99-second mode and
+// Free game in four shapes, battle against the bot, two-player duel, 99-second mode and
 // its leaderboard. Moves are computed from the board: the colour on the bar that adds most cells.
 using System.Linq;
 using UnityEngine;

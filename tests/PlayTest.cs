@@ -1,4 +1,4 @@
-// Jobs 6, 13 and 21: losing a level and buying three more steps, pause / return / reload and the
+// Losing a level and buying three more steps, pause / return / reload and the
 // back key, exit and reset. Played on level 2 (5x5 squares, start cell (0,0), 15 steps).
 using System.Linq;
 using UnityEngine;

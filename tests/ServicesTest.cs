@@ -1,4 +1,4 @@
-// Shop and purchases, rewarded video, ads and the remote ad settings (jobs 16-18).
+// Shop and purchases, rewarded video, ads and the remote ad settings.
 using OnePF;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 14 (settings), 15 (language), 19 (achievements), 20 (Facebook invite), 23 (statistics).
+// Settings, language, achievements, Facebook invite and statistics.
 using System.Linq;
 using System.Xml;
 using Facebook;
